@@ -1,5 +1,4 @@
 using FlatRedBall.Graphics;
-using K2K_PrinoRo.Entities.GUILayer;
 using K2K_PrinoRo.Others;
 using K2K_PrinoRo.Gui;
 

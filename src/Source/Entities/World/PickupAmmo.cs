@@ -5,7 +5,6 @@ using K2K_PrinoRo.Collision.Handlers;
 using Microsoft.Xna.Framework;
 using FlatRedBall;
 using K2K_PrinoRo.Screens;
-using K2K_PrinoRo.AI;
 using K2K_PrinoRo.Others;
 using FlatRedBall.Math.Geometry;
 

@@ -1,7 +1,6 @@
 using FlatRedBall;
 using FlatRedBall.Graphics;
 using FlatRedBall.Input;
-using FlatRedBall.Sounds;
 using K2K_PrinoRo.Screens;
 using K2K_PrinoRo.Others;
 using Microsoft.Xna.Framework;

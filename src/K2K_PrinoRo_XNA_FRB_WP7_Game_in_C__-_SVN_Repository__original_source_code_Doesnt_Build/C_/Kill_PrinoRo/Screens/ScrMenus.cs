@@ -3,11 +3,9 @@ using FlatRedBall;
 using FlatRedBall.Graphics;
 using FlatRedBall.Graphics.Animation;
 using FlatRedBall.Input;
-using FlatRedBall.ManagedSpriteGroups;
 using K2K_PrinoRo.Entities;
 using K2K_PrinoRo.Gui;
 using K2K_PrinoRo.Others;
-using K2K_PrinoRo.PositionedObjectList;
 using Microsoft.Xna.Framework;
 using Color=Microsoft.Xna.Framework.Color;
 

@@ -2,11 +2,8 @@ using FlatRedBall;
 using FlatRedBall.Graphics;
 using Microsoft.Xna.Framework;
 using K2K_PrinoRo.Others;
-using FlatRedBall.Content.Particle;
 using System;
 using FlatRedBall.Input;
-using FlatRedBall.Screens;
-using FlatRedBall.Utilities;
 
 namespace K2K_PrinoRo.Gui
 {
