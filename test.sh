@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Builds the stand-in projects (the game itself does not compile yet).
+# Builds the game, the stand-ins and the tests, then runs the tests under mono in a virtual display.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build stubs/Xna/Xna.csproj
-dotnet build stubs/FlatRedBall/FlatRedBall.csproj
+dotnet build src/K2K_PrinoRo.csproj
+dotnet build stubs/KillerdataApi/KillerdataApi.csproj

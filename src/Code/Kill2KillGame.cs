@@ -86,6 +86,7 @@ namespace K2K_PrinoRo
         protected override void Update(GameTime gameTime)
         {
             VibrationManager.Instance.Update();
+            CommunicationHelper.Update();
             if (IsActive)
             {
                 FlatRedBall.FlatRedBallServices.Update(gameTime);

@@ -73,8 +73,8 @@ namespace K2K_PrinoRo.Weaponry
 
             this.Sprite = FlatRedBall.SpriteManager.AddSprite(ContentCentre.texWeaponMachinegun);
             this.Sprite.PixelSize = 0.5f;
-            this.Sprite.ScaleX *= this.SpriteScale;
-            this.Sprite.ScaleY *= this.SpriteScale;
+            this.Sprite.ScaleX *= SpriteScale;
+            this.Sprite.ScaleY *= SpriteScale;
             this.Sprite.AttachTo(this, false);
         }
 

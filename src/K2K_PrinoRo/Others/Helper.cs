@@ -12,7 +12,7 @@ namespace K2K_PrinoRo.Others
     {
         #region Methods
 
-        public static Vector2 RotateVector2(Vector2 vec, float radians)
+        public static Vector2 RotateVector2(this Vector2 vec, float radians)
         {
             float cos = (float)System.Math.Cos(radians);
             float sin = (float)System.Math.Sin(radians);
@@ -82,7 +82,7 @@ namespace K2K_PrinoRo.Others
 
         public static bool AnyKeyOrButtonPressed()
         {
-            Keys[] keys = Keyboard.GetState().GetPressedKeys();
+            Keys[] keys = Microsoft.Xna.Framework.Input.Keyboard.GetState().GetPressedKeys();
             if (keys.Length > 1 || (keys.Length == 1 && keys[0] != Keys.None)) { return true; }
             
             for (int a = 0; a < 4; a++)

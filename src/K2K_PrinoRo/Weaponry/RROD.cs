@@ -70,9 +70,9 @@ namespace K2K_PrinoRo.Weaponry
                 WeaponManager.Carrier, 
                 X + launchStep.X, 
                 Y + launchStep.Y, 
-                dice: 10,
-                angleInRadians: WeaponManager.AimDirection, 
-                maxReach: 100,
+                damage: 10,
+                rotation: WeaponManager.AimDirection, 
+                scaleX: 100,
                 weaponType: Weapons.RROD);
 
             Others.AudioManager.Instance.SoundBank.PlayCue("RRODFire");

@@ -130,7 +130,7 @@ namespace K2K_PrinoRo.Entities.Monsters
             monsterHUD.Destroy();
             SpriteManager.RemoveSprite(sprite);
             ShapeManager.Remove(boundingBox);
-            characterExplosionHandler.Destroy();
+            characterExplosionHandler.Destroy(true);
             base.Destroy(forced);
         }
 
@@ -230,7 +230,7 @@ namespace K2K_PrinoRo.Entities.Monsters
                     if (timeUntilFire < 0 || (weaponManager.Weapon.Automatic && automaticfireShotsLeft > 0))
                     {
                         weaponManager.Fire();
-                        weaponManager.AddAmmo();
+                        weaponManager.AddAmmo(true);
                         if (weaponManager.Weapon.Automatic)
                         {
                             if (automaticfireShotsLeft <= 0)
@@ -332,6 +332,8 @@ namespace K2K_PrinoRo.Entities.Monsters
                     shooter.ReportKill(this);
                 }
                 characterExplosionHandler.Explode();
+                for (int i = 0; i < KillerCoinsCount; i++)
+                    new World.PickupKillerCoin(ScrGame, X, Y, shooter as PlayerCharacter);
                 DestroyMe = true;
                 monsterController.MonsterGotKilled(this, shooter);
                 Helper.AddKillToBAttleDataModel(

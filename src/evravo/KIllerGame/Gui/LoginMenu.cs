@@ -10,6 +10,7 @@ namespace K2K_PrinoRo.Gui
     using K2K_PrinoRo.Others;
     using K2K_PrinoRo.Screens;
     using Killerdata.Domain;
+    using Constants = Killerdata.Domain.Constants;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Input;
 

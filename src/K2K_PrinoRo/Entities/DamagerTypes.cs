@@ -1,0 +1,8 @@
+namespace K2K_PrinoRo.Entities
+{
+    public enum DamagerTypes
+    {
+        Projectile,
+        Explosion
+    }
+}

@@ -1,0 +1,12 @@
+namespace K2K_PrinoRo.Entities.World
+{
+    /// <summary>
+    /// Something an actor can pick up.
+    /// </summary>
+    public interface IPickable
+    {
+        bool IsPickable { get; }
+
+        void PickedUp(IActor actor);
+    }
+}
