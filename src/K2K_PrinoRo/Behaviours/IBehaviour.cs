@@ -6,7 +6,6 @@ namespace K2K_PrinoRo.Behaviours
     public interface IBehaviour
     {
         void Update();
-        void Reset();
         void Destroy();
     }
 }

@@ -15,7 +15,6 @@ namespace K2K_PrinoRo.GameModes
     /// </summary>
     public interface IGameMode
     {
-        GameModesEnum GameMode { get; }
         bool ShowCLock { get; }
         float TimeLimit { get; }
         float KillLimit { get; }

@@ -33,13 +33,7 @@ namespace K2K_PrinoRo.Others
         /// </summary>
         public static void RetrieveHighscores(string gameModeName, Action<HighscoreAggregate> callback)
         {
-            string address = GetApiAddress();
-            if (address == null || callback == null)
-            {
-                return;
-            }
-
-            string url = address + "api/highscores/" + Uri.EscapeDataString(gameModeName);
+            string url = GetApiAddress() + "api/highscores/" + Uri.EscapeDataString(gameModeName);
 
             ThreadPool.QueueUserWorkItem(state =>
             {
@@ -57,10 +51,7 @@ namespace K2K_PrinoRo.Others
                         model = (HighscoreAggregate)new DataContractJsonSerializer(typeof(HighscoreAggregate)).ReadObject(stream);
                     }
 
-                    if (model != null && model.HighscoreLists != null)
-                    {
-                        pendingCallbacks.Enqueue(() => callback(model));
-                    }
+                    pendingCallbacks.Enqueue(() => callback(model));
                 }
                 catch (Exception)
                 {
@@ -74,28 +65,15 @@ namespace K2K_PrinoRo.Others
         /// </summary>
         public static void SendBattleDataToApi(BattleDataAggregate battle)
         {
-            string address = GetApiAddress();
-            if (address == null || battle == null)
-            {
-                return;
-            }
-
+            // Serialize now, on the game's thread: the game may go on changing its objects.
             byte[] body;
-            try
+            using (MemoryStream memoryStream = new MemoryStream())
             {
-                // Serialize now, on the game's thread: the game may go on changing its objects.
-                using (MemoryStream memoryStream = new MemoryStream())
-                {
-                    new DataContractJsonSerializer(typeof(BattleDataAggregate)).WriteObject(memoryStream, battle);
-                    body = memoryStream.ToArray();
-                }
-            }
-            catch (Exception)
-            {
-                return;
+                new DataContractJsonSerializer(typeof(BattleDataAggregate)).WriteObject(memoryStream, battle);
+                body = memoryStream.ToArray();
             }
 
-            string url = address + "api/battles";
+            string url = GetApiAddress() + "api/battles";
 
             ThreadPool.QueueUserWorkItem(state =>
             {
@@ -141,22 +119,7 @@ namespace K2K_PrinoRo.Others
 
         private static string GetApiAddress()
         {
-            string address;
-            try
-            {
-                address = ConfigurationManager.AppSettings[ApiAddressSettingKey];
-            }
-            catch (ConfigurationErrorsException)
-            {
-                return null;
-            }
-
-            if (string.IsNullOrWhiteSpace(address))
-            {
-                return null;
-            }
-
-            return address.EndsWith("/") ? address : address + "/";
+            return ConfigurationManager.AppSettings[ApiAddressSettingKey];
         }
 
         #endregion //Private Methods

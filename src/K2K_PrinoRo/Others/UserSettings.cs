@@ -85,79 +85,23 @@ namespace K2K_PrinoRo.Others
                 {
                     settings = (UserSettings)new XmlSerializer(typeof(UserSettings)).Deserialize(stream);
                 }
+                return true;
             }
-            catch (Exception e)
-            {
-                if (!(e is InvalidOperationException || e is IOException || e is UnauthorizedAccessException))
-                {
-                    throw;
-                }
-                settings = null;
-            }
-
-            if (settings == null)
+            catch (Exception)
             {
                 settings = new UserSettings();
                 return false;
             }
-
-            settings.Repair();
-            return true;
         }
 
         /// <summary>Write the settings file.</summary>
         public void SaveUserSettings()
         {
             string filePath = FilePath;
-            try
+            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+            using (FileStream stream = File.Create(filePath))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-                using (FileStream stream = File.Create(filePath))
-                {
-                    new XmlSerializer(typeof(UserSettings)).Serialize(stream, this);
-                }
-            }
-            catch (IOException)
-            {
-                // The settings stay as they are on disk
-            }
-            catch (UnauthorizedAccessException)
-            {
-                // The settings stay as they are on disk
-            }
-        }
-
-        #endregion
-
-        #region Private Methods
-
-        /// <summary>Fill in what an older or partial file leaves out.</summary>
-        private void Repair()
-        {
-            string[] names = (string[])Info.DefaultNames.Clone();
-            if (PlayerNames != null)
-            {
-                for (int i = 0; i < Math.Min(names.Length, PlayerNames.Length); i++)
-                {
-                    if (!string.IsNullOrEmpty(PlayerNames[i]))
-                    {
-                        names[i] = PlayerNames[i];
-                    }
-                }
-            }
-            PlayerNames = names;
-
-            if (string.IsNullOrEmpty(TeamName))
-            {
-                TeamName = "Team";
-            }
-            if (MonsterKillHighscores == null)
-            {
-                MonsterKillHighscores = new List<Highscore>();
-            }
-            if (InstallGUID == Guid.Empty)
-            {
-                InstallGUID = Guid.NewGuid();
+                new XmlSerializer(typeof(UserSettings)).Serialize(stream, this);
             }
         }
 

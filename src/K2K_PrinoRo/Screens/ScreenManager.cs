@@ -1,6 +1,4 @@
 using System;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace K2K_PrinoRo.Screens
 {
@@ -58,17 +56,7 @@ namespace K2K_PrinoRo.Screens
         private static Screen LoadScreen(string screenType)
         {
             Type type = typeof(ScreenManager).Assembly.GetType(screenType, true);
-            Screen screen;
-            try
-            {
-                screen = (Screen)Activator.CreateInstance(type);
-            }
-            catch (TargetInvocationException e)
-            {
-                // Report what the screen's constructor threw, not the reflection wrapper
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
+            Screen screen = (Screen)Activator.CreateInstance(type);
             firstActivityCall = true;
             screen.Initialize(true);
             return screen;
