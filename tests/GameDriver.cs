@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using FlatRedBall.Graphics;
 using K2K_PrinoRo;
+using K2K_PrinoRo.Gui;
 using K2K_PrinoRo.Screens;
 using Microsoft.Xna.Framework.Input;
 
@@ -31,6 +36,22 @@ namespace K2K_PrinoRo.Tests
 
         public Screen Screen { get { return ScreenManager.CurrentScreen; } }
 
+        /// <summary>The gui window on top (the one getting the input), or null. GuiManager keeps its stack private.</summary>
+        public GuiWindow TopWindow
+        {
+            get
+            {
+                var windows = (List<GuiWindow>)typeof(GuiManager).GetField("windows", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.GuiManager);
+                return windows.Count == 0 ? null : windows[windows.Count - 1];
+            }
+        }
+
+        /// <summary>The texts the top window shows (its title, items and their descriptions).</summary>
+        public string[] TopWindowTexts
+        {
+            get { return TopWindow.Children.OfType<Text>().Select(t => t.DisplayText).ToArray(); }
+        }
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
@@ -57,6 +78,7 @@ namespace K2K_PrinoRo.Tests
         /// <summary>From the start to the main menu.</summary>
         public void ToMainMenu()
         {
+            Frames(1); // the screen is static: until the first frame it is the last game's
             Until(() => Screen is ScrStart);
             Frames(2);
             Press(Keys.Space);
