@@ -22,8 +22,6 @@ namespace FlatRedBall.Graphics.Animation
 
     public class AnimationChain : List<AnimationFrame>
     {
-        public string Name { get; set; }
-
         /// <summary>Seconds of one pass through all frames.</summary>
         internal double TotalLength
         {

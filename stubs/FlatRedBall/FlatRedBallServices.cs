@@ -167,7 +167,6 @@ namespace FlatRedBall
             foreach (XmlElement chainElement in document.DocumentElement.GetElementsByTagName("AnimationChain"))
             {
                 AnimationChain chain = new AnimationChain();
-                chain.Name = chainElement.GetAttribute("Name");
                 foreach (XmlElement frameElement in chainElement.GetElementsByTagName("Frame"))
                 {
                     string texturePath = directory + frameElement.GetAttribute("Texture").Replace('\\', '/');

@@ -43,8 +43,6 @@ namespace FlatRedBall.Graphics
     /// <summary>An object that draws itself; Draw is called during FlatRedBallServices.Draw.</summary>
     public interface IDrawableBatch
     {
-        float X { get; set; }
-        float Y { get; set; }
         float Z { get; set; }
 
         bool UpdateEveryFrame { get; }
@@ -52,8 +50,6 @@ namespace FlatRedBall.Graphics
         void Draw(Camera camera);
 
         void Update();
-
-        void Destroy();
     }
 
     public class GraphicsOptions
@@ -112,7 +108,7 @@ namespace FlatRedBall.Graphics
         /// <summary>Loads the font's texture (png) and its .fnt description, both relative to FileManager.RelativeDirectory.</summary>
         public BitmapFont(string textureFile, string fontFile, string contentManagerName)
         {
-            Texture = FlatRedBallServices.Load<Texture2D>(textureFile, contentManagerName);
+            FlatRedBallServices.Load<Texture2D>(textureFile, contentManagerName);
 
             LineHeightInPixels = DefaultLineHeightInPixels;
             string fontText = File.ReadAllText(FileManager.MakeAbsolute(fontFile));
@@ -122,8 +118,6 @@ namespace FlatRedBall.Graphics
                 LineHeightInPixels = int.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
             }
         }
-
-        internal Texture2D Texture { get; private set; }
 
         internal int LineHeightInPixels { get; private set; }
     }

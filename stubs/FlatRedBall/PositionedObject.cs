@@ -60,8 +60,6 @@ namespace FlatRedBall
             set { relativeRotationZ = MathFunctions.NormalizeAngle(value); }
         }
 
-        public float RelativeRotationZVelocity { get; set; }
-
         public PositionedObject Parent { get; private set; }
 
         public List<PositionedObject> Children { get { return children; } }
@@ -127,7 +125,7 @@ namespace FlatRedBall
 
         #region Activity
 
-        /// <summary>Applies velocity, acceleration, rotation velocity, relative velocity and relative rotation velocity for one frame.</summary>
+        /// <summary>Applies velocity, acceleration, rotation velocity, and relative velocity for one frame.</summary>
         internal virtual void TimedActivity(float secondDifference)
         {
             float halfSquare = secondDifference * secondDifference / 2f;
@@ -140,10 +138,6 @@ namespace FlatRedBall
             }
 
             RelativePosition += RelativeVelocity * secondDifference;
-            if (RelativeRotationZVelocity != 0)
-            {
-                RelativeRotationZ += RelativeRotationZVelocity * secondDifference;
-            }
         }
 
         internal static Vector3 Rotate(Vector3 vector, float angle)

@@ -74,11 +74,6 @@ namespace FlatRedBall
         /// <summary>True on the frame in which the animation wrapped around to its start.</summary>
         public bool JustCycled { get; private set; }
 
-        public AnimationChain CurrentChain
-        {
-            get { return currentChain; }
-        }
-
         public int CurrentFrameIndex
         {
             get { return currentFrameIndex; }

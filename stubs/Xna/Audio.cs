@@ -8,18 +8,15 @@ namespace Microsoft.Xna.Framework.Audio
 {
     public enum AudioStopOptions
     {
-        AsAuthored = 0,
         Immediate = 1,
     }
 
-    public class AudioEngine : IDisposable
+    public class AudioEngine
     {
         public AudioEngine(string settingsFile)
         {
             AudioFile.Open(settingsFile, "settingsFile");
         }
-
-        public bool IsDisposed { get; private set; }
 
         public AudioCategory GetCategory(string name)
         {
@@ -27,20 +24,15 @@ namespace Microsoft.Xna.Framework.Audio
             {
                 throw new ArgumentNullException("name");
             }
-            return new AudioCategory(name);
+            return new AudioCategory();
         }
 
         public void Update()
         {
         }
-
-        public void Dispose()
-        {
-            IsDisposed = true;
-        }
     }
 
-    public class WaveBank : IDisposable
+    public class WaveBank
     {
         public WaveBank(AudioEngine audioEngine, string nonStreamingWaveBankFilename)
         {
@@ -50,16 +42,9 @@ namespace Microsoft.Xna.Framework.Audio
             }
             AudioFile.Open(nonStreamingWaveBankFilename, "nonStreamingWaveBankFilename");
         }
-
-        public bool IsDisposed { get; private set; }
-
-        public void Dispose()
-        {
-            IsDisposed = true;
-        }
     }
 
-    public class SoundBank : IDisposable
+    public class SoundBank
     {
         public SoundBank(AudioEngine audioEngine, string filename)
         {
@@ -70,15 +55,13 @@ namespace Microsoft.Xna.Framework.Audio
             AudioFile.Open(filename, "filename");
         }
 
-        public bool IsDisposed { get; private set; }
-
         public Cue GetCue(string name)
         {
             if (string.IsNullOrEmpty(name))
             {
                 throw new ArgumentNullException("name");
             }
-            return new Cue(name);
+            return new Cue();
         }
 
         /// <summary>Plays a new cue of this name (fire and forget).</summary>
@@ -86,24 +69,10 @@ namespace Microsoft.Xna.Framework.Audio
         {
             GetCue(name).Play();
         }
-
-        public void Dispose()
-        {
-            IsDisposed = true;
-        }
     }
 
     public struct AudioCategory
     {
-        private readonly string name;
-
-        internal AudioCategory(string name)
-        {
-            this.name = name;
-        }
-
-        public string Name { get { return name; } }
-
         /// <summary>Silent device: the volume changes nothing that can be heard.</summary>
         public void SetVolume(float volume)
         {
@@ -114,25 +83,17 @@ namespace Microsoft.Xna.Framework.Audio
         }
     }
 
-    public class Cue : IDisposable
+    public class Cue
     {
         private bool played;
         private bool stopped;
 
-        internal Cue(string name)
+        internal Cue()
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
-
-        /// <summary>False: sound plays silently and ends at once.</summary>
-        public bool IsPlaying { get { return false; } }
 
         /// <summary>True once the cue has been played (it ends at once) or stopped.</summary>
         public bool IsStopped { get { return played || stopped; } }
-
-        public bool IsDisposed { get; private set; }
 
         public void Play()
         {
@@ -146,11 +107,6 @@ namespace Microsoft.Xna.Framework.Audio
         public void Stop(AudioStopOptions options)
         {
             stopped = true;
-        }
-
-        public void Dispose()
-        {
-            IsDisposed = true;
         }
     }
 

@@ -4,46 +4,17 @@ using System;
 
 namespace Microsoft.Xna.Framework.Content
 {
-    public class ContentManager : IDisposable
+    public class ContentManager
     {
         public ContentManager(IServiceProvider serviceProvider)
-            : this(serviceProvider, string.Empty)
-        {
-        }
-
-        public ContentManager(IServiceProvider serviceProvider, string rootDirectory)
         {
             if (serviceProvider == null)
             {
                 throw new ArgumentNullException("serviceProvider");
             }
-            if (rootDirectory == null)
-            {
-                throw new ArgumentNullException("rootDirectory");
-            }
-            ServiceProvider = serviceProvider;
-            RootDirectory = rootDirectory;
+            RootDirectory = string.Empty;
         }
 
-        public IServiceProvider ServiceProvider { get; private set; }
         public string RootDirectory { get; set; }
-
-        public virtual void Unload()
-        {
-        }
-
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                Unload();
-            }
-        }
     }
 }

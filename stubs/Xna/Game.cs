@@ -16,25 +16,12 @@ namespace Microsoft.Xna.Framework
 {
     public class GameTime
     {
-        public GameTime()
+        public GameTime(TimeSpan elapsedGameTime)
         {
-        }
-
-        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime)
-            : this(totalGameTime, elapsedGameTime, false)
-        {
-        }
-
-        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime, bool isRunningSlowly)
-        {
-            TotalGameTime = totalGameTime;
             ElapsedGameTime = elapsedGameTime;
-            IsRunningSlowly = isRunningSlowly;
         }
 
-        public TimeSpan TotalGameTime { get; set; }
         public TimeSpan ElapsedGameTime { get; set; }
-        public bool IsRunningSlowly { get; set; }
     }
 
     public class GameServiceContainer : IServiceProvider
@@ -58,15 +45,6 @@ namespace Microsoft.Xna.Framework
             services.Add(type, provider);
         }
 
-        public void RemoveService(Type type)
-        {
-            if (type == null)
-            {
-                throw new ArgumentNullException("type");
-            }
-            services.Remove(type);
-        }
-
         public object GetService(Type serviceType)
         {
             if (serviceType == null)
@@ -85,7 +63,7 @@ namespace Microsoft.Xna.Framework
         void EndDraw();
     }
 
-    public class GraphicsDeviceManager : IGraphicsDeviceService, IGraphicsDeviceManager, IDisposable
+    public class GraphicsDeviceManager : IGraphicsDeviceManager, IDisposable
     {
         public static readonly int DefaultBackBufferWidth = 800;
         public static readonly int DefaultBackBufferHeight = 480;
@@ -103,16 +81,10 @@ namespace Microsoft.Xna.Framework
                 throw new ArgumentException("The game already has a graphics device manager.", "game");
             }
             this.game = game;
-            PreferredBackBufferWidth = DefaultBackBufferWidth;
-            PreferredBackBufferHeight = DefaultBackBufferHeight;
             game.Services.AddService(typeof(IGraphicsDeviceManager), this);
-            game.Services.AddService(typeof(IGraphicsDeviceService), this);
         }
 
         public GraphicsDevice GraphicsDevice { get; private set; }
-        public int PreferredBackBufferWidth { get; set; }
-        public int PreferredBackBufferHeight { get; set; }
-        public bool IsFullScreen { get; set; }
 
         /// <summary>Creates the device (once) and sizes the game's form.</summary>
         public void CreateDevice()
@@ -124,29 +96,15 @@ namespace Microsoft.Xna.Framework
             ApplyChanges();
         }
 
-        /// <summary>Sizes the game's form: the preferred back buffer size, or the whole primary screen when full screen.</summary>
-        public void ApplyChanges()
+        /// <summary>Sizes the game's form to the default back buffer size.</summary>
+        private void ApplyChanges()
         {
             Form form = game.Form;
             if (form.IsDisposed)
             {
                 return;
             }
-            if (IsFullScreen)
-            {
-                form.FormBorderStyle = FormBorderStyle.None;
-                form.Bounds = Screen.PrimaryScreen.Bounds;
-            }
-            else
-            {
-                form.ClientSize = new System.Drawing.Size(PreferredBackBufferWidth, PreferredBackBufferHeight);
-            }
-        }
-
-        public void ToggleFullScreen()
-        {
-            IsFullScreen = !IsFullScreen;
-            ApplyChanges();
+            form.ClientSize = new System.Drawing.Size(DefaultBackBufferWidth, DefaultBackBufferHeight);
         }
 
         public bool BeginDraw()
@@ -178,28 +136,6 @@ namespace Microsoft.Xna.Framework
 
         /// <summary>The handle of the game's Form (Control.FromHandle gives the Form back).</summary>
         public IntPtr Handle { get { return form.Handle; } }
-
-        public string Title
-        {
-            get { return form.Text; }
-            set { form.Text = value; }
-        }
-
-        public bool AllowUserResizing
-        {
-            get { return form.FormBorderStyle == FormBorderStyle.Sizable; }
-            set { form.FormBorderStyle = value ? FormBorderStyle.Sizable : FormBorderStyle.FixedSingle; }
-        }
-
-        /// <summary>The client area in screen coordinates.</summary>
-        public Rectangle ClientBounds
-        {
-            get
-            {
-                System.Drawing.Rectangle client = form.RectangleToScreen(form.ClientRectangle);
-                return new Rectangle(client.X, client.Y, client.Width, client.Height);
-            }
-        }
     }
 
     public class Game : IDisposable
@@ -214,7 +150,6 @@ namespace Microsoft.Xna.Framework
         private bool disposed;
         private bool mouseVisible;
         private bool cursorHidden;
-        private TimeSpan totalGameTime;
 
         public Game()
         {
@@ -227,8 +162,6 @@ namespace Microsoft.Xna.Framework
             window = new GameWindow(form);
             TargetElapsedTime = TimeSpan.FromTicks(166667);
         }
-
-        public event EventHandler<EventArgs> Exiting;
 
         public GameWindow Window { get { return window; } }
         public GameServiceContainer Services { get { return services; } }
@@ -257,7 +190,7 @@ namespace Microsoft.Xna.Framework
         {
             get
             {
-                IGraphicsDeviceService service = (IGraphicsDeviceService)services.GetService(typeof(IGraphicsDeviceService));
+                GraphicsDeviceManager service = services.GetService(typeof(IGraphicsDeviceManager)) as GraphicsDeviceManager;
                 if (service == null)
                 {
                     throw new InvalidOperationException("No Graphics Device Service");
@@ -340,7 +273,6 @@ namespace Microsoft.Xna.Framework
                 return;
             }
             exitRequested = true;
-            OnExiting(this, EventArgs.Empty);
         }
 
         public void Dispose()
@@ -356,7 +288,7 @@ namespace Microsoft.Xna.Framework
 
         protected virtual void Initialize()
         {
-            IGraphicsDeviceService service = (IGraphicsDeviceService)services.GetService(typeof(IGraphicsDeviceService));
+            GraphicsDeviceManager service = services.GetService(typeof(IGraphicsDeviceManager)) as GraphicsDeviceManager;
             if (service != null && service.GraphicsDevice != null)
             {
                 LoadContent();
@@ -379,15 +311,6 @@ namespace Microsoft.Xna.Framework
         {
         }
 
-        protected virtual void OnExiting(object sender, EventArgs args)
-        {
-            EventHandler<EventArgs> handler = Exiting;
-            if (handler != null)
-            {
-                handler(sender, args);
-            }
-        }
-
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
@@ -395,10 +318,6 @@ namespace Microsoft.Xna.Framework
                 if (started)
                 {
                     UnloadContent();
-                }
-                if (Content != null)
-                {
-                    Content.Dispose();
                 }
                 IDisposable graphics = services.GetService(typeof(IGraphicsDeviceManager)) as IDisposable;
                 if (graphics != null)
@@ -434,8 +353,7 @@ namespace Microsoft.Xna.Framework
 
         private void Tick()
         {
-            totalGameTime += TargetElapsedTime;
-            GameTime gameTime = new GameTime(totalGameTime, TargetElapsedTime);
+            GameTime gameTime = new GameTime(TargetElapsedTime);
             Update(gameTime);
             if (exitRequested)
             {

@@ -6,11 +6,6 @@ using System.Runtime.InteropServices;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public interface IGraphicsDeviceService
-    {
-        GraphicsDevice GraphicsDevice { get; }
-    }
-
     public enum SurfaceFormat
     {
         Color = 0,
@@ -18,24 +13,12 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public enum TextureFilter
     {
-        Linear = 0,
         Point = 1,
-        Anisotropic = 2,
-        LinearMipPoint = 3,
-        PointMipLinear = 4,
-        MinLinearMagPointMipLinear = 5,
-        MinLinearMagPointMipPoint = 6,
-        MinPointMagLinearMipLinear = 7,
-        MinPointMagLinearMipPoint = 8,
     }
 
     public enum SpriteSortMode
     {
         Deferred = 0,
-        Immediate = 1,
-        Texture = 2,
-        BackToFront = 3,
-        FrontToBack = 4,
     }
 
     public sealed class DisplayMode
@@ -48,7 +31,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public float AspectRatio { get { return (float)Width / Height; } }
     }
 
     public sealed class GraphicsAdapter
@@ -82,12 +64,8 @@ namespace Microsoft.Xna.Framework.Graphics
         public GraphicsAdapter Adapter { get; private set; }
         public bool IsDisposed { get; private set; }
 
-        /// <summary>The render target drawn into (null: the back buffer).</summary>
-        internal RenderTarget2D CurrentRenderTarget { get; private set; }
-
         public void SetRenderTarget(RenderTarget2D renderTarget)
         {
-            CurrentRenderTarget = renderTarget;
         }
 
         public void Clear(Color color)
@@ -102,35 +80,12 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public abstract class GraphicsResource : IDisposable
     {
-        public GraphicsDevice GraphicsDevice { get; internal set; }
-        public string Name { get; set; }
-        public object Tag { get; set; }
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            IsDisposed = true;
-        }
-
-        public override string ToString()
-        {
-            return string.IsNullOrEmpty(Name) ? base.ToString() : Name;
         }
     }
 
-    public abstract class Texture : GraphicsResource
-    {
-        public SurfaceFormat Format { get; protected set; }
-        public int LevelCount { get { return 1; } }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : GraphicsResource
     {
         private Array data;
 
@@ -149,15 +104,12 @@ namespace Microsoft.Xna.Framework.Graphics
             {
                 throw new ArgumentOutOfRangeException("height");
             }
-            GraphicsDevice = graphicsDevice;
             Width = width;
             Height = height;
-            Format = format;
         }
 
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public Rectangle Bounds { get { return new Rectangle(0, 0, Width, Height); } }
 
         /// <summary>Keeps a copy of the pixel data (one 4-byte texel per pixel, row by row).</summary>
         public void SetData<T>(T[] data) where T : struct
@@ -210,26 +162,14 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         One = 0,
         Zero = 1,
-        SourceColor = 2,
-        InverseSourceColor = 3,
         SourceAlpha = 4,
-        InverseSourceAlpha = 5,
         DestinationColor = 6,
-        InverseDestinationColor = 7,
-        DestinationAlpha = 8,
-        InverseDestinationAlpha = 9,
-        BlendFactor = 10,
-        InverseBlendFactor = 11,
-        SourceAlphaSaturation = 12,
     }
 
     /// <summary>How a drawing is blended with what is under it (result = source x source blend + destination x destination blend).</summary>
-    public class BlendState : GraphicsResource
+    public class BlendState
     {
-        public static readonly BlendState Additive = new BlendState("BlendState.Additive", Blend.SourceAlpha, Blend.One);
-        public static readonly BlendState AlphaBlend = new BlendState("BlendState.AlphaBlend", Blend.One, Blend.InverseSourceAlpha);
-        public static readonly BlendState NonPremultiplied = new BlendState("BlendState.NonPremultiplied", Blend.SourceAlpha, Blend.InverseSourceAlpha);
-        public static readonly BlendState Opaque = new BlendState("BlendState.Opaque", Blend.One, Blend.Zero);
+        public static readonly BlendState Additive = new BlendState(Blend.SourceAlpha, Blend.One);
 
         private readonly bool isBuiltIn;
         private Blend colorSourceBlend;
@@ -241,9 +181,8 @@ namespace Microsoft.Xna.Framework.Graphics
             colorDestinationBlend = Blend.Zero;
         }
 
-        private BlendState(string name, Blend sourceBlend, Blend destinationBlend)
+        private BlendState(Blend sourceBlend, Blend destinationBlend)
         {
-            Name = name;
             colorSourceBlend = sourceBlend;
             colorDestinationBlend = destinationBlend;
             isBuiltIn = true;
@@ -281,12 +220,6 @@ namespace Microsoft.Xna.Framework.Graphics
             {
                 throw new ArgumentNullException("graphicsDevice");
             }
-            GraphicsDevice = graphicsDevice;
-        }
-
-        public void Begin()
-        {
-            Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
         }
 
         public void Begin(SpriteSortMode sortMode, BlendState blendState)

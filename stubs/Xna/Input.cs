@@ -170,14 +170,8 @@ namespace Microsoft.Xna.Framework.Input
         OemClear = 254,
     }
 
-    public enum KeyState
-    {
-        Up = 0,
-        Down = 1,
-    }
-
     /// <summary>An immutable snapshot of the 256 key states.</summary>
-    public struct KeyboardState : IEquatable<KeyboardState>
+    public struct KeyboardState
     {
         private readonly ulong bits0;
         private readonly ulong bits1;
@@ -204,11 +198,6 @@ namespace Microsoft.Xna.Framework.Input
             bits3 = bits[3];
         }
 
-        public KeyState this[Keys key]
-        {
-            get { return IsKeyDown(key) ? KeyState.Down : KeyState.Up; }
-        }
-
         public bool IsKeyDown(Keys key)
         {
             int index = (int)key;
@@ -227,11 +216,6 @@ namespace Microsoft.Xna.Framework.Input
             return (word & (1UL << (index & 63))) != 0;
         }
 
-        public bool IsKeyUp(Keys key)
-        {
-            return !IsKeyDown(key);
-        }
-
         /// <summary>The keys held, in ascending key order (an empty array when none is held).</summary>
         public Keys[] GetPressedKeys()
         {
@@ -245,17 +229,6 @@ namespace Microsoft.Xna.Framework.Input
             }
             return pressed.ToArray();
         }
-
-        public static bool operator ==(KeyboardState a, KeyboardState b)
-        {
-            return a.bits0 == b.bits0 && a.bits1 == b.bits1 && a.bits2 == b.bits2 && a.bits3 == b.bits3;
-        }
-
-        public static bool operator !=(KeyboardState a, KeyboardState b) { return !(a == b); }
-
-        public bool Equals(KeyboardState other) { return this == other; }
-        public override bool Equals(object obj) { return obj is KeyboardState && this == (KeyboardState)obj; }
-        public override int GetHashCode() { return (bits0 ^ bits1 ^ bits2 ^ bits3).GetHashCode(); }
     }
 
     public static class Keyboard

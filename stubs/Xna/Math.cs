@@ -5,8 +5,7 @@ using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
-    [Serializable]
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public float X;
         public float Y;
@@ -24,9 +23,7 @@ namespace Microsoft.Xna.Framework
         }
 
         public static Vector2 Zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 One { get { return new Vector2(1f, 1f); } }
         public static Vector2 UnitX { get { return new Vector2(1f, 0f); } }
-        public static Vector2 UnitY { get { return new Vector2(0f, 1f); } }
 
         public float Length()
         {
@@ -45,20 +42,9 @@ namespace Microsoft.Xna.Framework
             Y *= inverse;
         }
 
-        public static Vector2 Normalize(Vector2 value)
-        {
-            value.Normalize();
-            return value;
-        }
-
         public static float Distance(Vector2 value1, Vector2 value2)
         {
             return (value1 - value2).Length();
-        }
-
-        public static float DistanceSquared(Vector2 value1, Vector2 value2)
-        {
-            return (value1 - value2).LengthSquared();
         }
 
         public static float Dot(Vector2 value1, Vector2 value2)
@@ -73,16 +59,12 @@ namespace Microsoft.Xna.Framework
 
         public static Vector2 operator +(Vector2 value1, Vector2 value2) { return new Vector2(value1.X + value2.X, value1.Y + value2.Y); }
         public static Vector2 operator -(Vector2 value1, Vector2 value2) { return new Vector2(value1.X - value2.X, value1.Y - value2.Y); }
-        public static Vector2 operator -(Vector2 value) { return new Vector2(-value.X, -value.Y); }
-        public static Vector2 operator *(Vector2 value1, Vector2 value2) { return new Vector2(value1.X * value2.X, value1.Y * value2.Y); }
         public static Vector2 operator *(Vector2 value, float scaleFactor) { return new Vector2(value.X * scaleFactor, value.Y * scaleFactor); }
         public static Vector2 operator *(float scaleFactor, Vector2 value) { return new Vector2(value.X * scaleFactor, value.Y * scaleFactor); }
-        public static Vector2 operator /(Vector2 value1, Vector2 value2) { return new Vector2(value1.X / value2.X, value1.Y / value2.Y); }
         public static Vector2 operator /(Vector2 value, float divider) { return new Vector2(value.X / divider, value.Y / divider); }
         public static bool operator ==(Vector2 value1, Vector2 value2) { return value1.X == value2.X && value1.Y == value2.Y; }
         public static bool operator !=(Vector2 value1, Vector2 value2) { return !(value1 == value2); }
 
-        public bool Equals(Vector2 other) { return this == other; }
         public override bool Equals(object obj) { return obj is Vector2 && this == (Vector2)obj; }
         public override int GetHashCode() { return X.GetHashCode() ^ (Y.GetHashCode() * 397); }
 
@@ -92,8 +74,7 @@ namespace Microsoft.Xna.Framework
         }
     }
 
-    [Serializable]
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public float X;
         public float Y;
@@ -106,13 +87,6 @@ namespace Microsoft.Xna.Framework
             Z = z;
         }
 
-        public Vector3(float value)
-        {
-            X = value;
-            Y = value;
-            Z = value;
-        }
-
         public Vector3(Vector2 value, float z)
         {
             X = value.X;
@@ -121,10 +95,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public static Vector3 Zero { get { return new Vector3(0f, 0f, 0f); } }
-        public static Vector3 One { get { return new Vector3(1f, 1f, 1f); } }
-        public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
@@ -159,11 +129,6 @@ namespace Microsoft.Xna.Framework
             return (value1 - value2).Length();
         }
 
-        public static float DistanceSquared(Vector3 value1, Vector3 value2)
-        {
-            return (value1 - value2).LengthSquared();
-        }
-
         public static float Dot(Vector3 vector1, Vector3 vector2)
         {
             return vector1.X * vector2.X + vector1.Y * vector2.Y + vector1.Z * vector2.Z;
@@ -179,28 +144,17 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 operator +(Vector3 value1, Vector3 value2) { return new Vector3(value1.X + value2.X, value1.Y + value2.Y, value1.Z + value2.Z); }
         public static Vector3 operator -(Vector3 value1, Vector3 value2) { return new Vector3(value1.X - value2.X, value1.Y - value2.Y, value1.Z - value2.Z); }
-        public static Vector3 operator -(Vector3 value) { return new Vector3(-value.X, -value.Y, -value.Z); }
-        public static Vector3 operator *(Vector3 value1, Vector3 value2) { return new Vector3(value1.X * value2.X, value1.Y * value2.Y, value1.Z * value2.Z); }
         public static Vector3 operator *(Vector3 value, float scaleFactor) { return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor); }
-        public static Vector3 operator *(float scaleFactor, Vector3 value) { return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor); }
-        public static Vector3 operator /(Vector3 value1, Vector3 value2) { return new Vector3(value1.X / value2.X, value1.Y / value2.Y, value1.Z / value2.Z); }
         public static Vector3 operator /(Vector3 value, float divider) { return new Vector3(value.X / divider, value.Y / divider, value.Z / divider); }
         public static bool operator ==(Vector3 value1, Vector3 value2) { return value1.X == value2.X && value1.Y == value2.Y && value1.Z == value2.Z; }
         public static bool operator !=(Vector3 value1, Vector3 value2) { return !(value1 == value2); }
 
-        public bool Equals(Vector3 other) { return this == other; }
         public override bool Equals(object obj) { return obj is Vector3 && this == (Vector3)obj; }
         public override int GetHashCode() { return X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.CurrentCulture, "{{X:{0} Y:{1} Z:{2}}}", X, Y, Z);
-        }
     }
 
     /// <summary>A byte RGBA colour (XNA 4 packs it as R in the lowest byte, then G, B, A).</summary>
-    [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         private uint packedValue;
 
@@ -224,17 +178,10 @@ namespace Microsoft.Xna.Framework
             packedValue = Pack(FromFloat(r), FromFloat(g), FromFloat(b), FromFloat(a));
         }
 
-        public Color(Vector3 vector)
-            : this(vector.X, vector.Y, vector.Z, 1f)
-        {
-        }
-
         public byte R { get { return (byte)packedValue; } set { packedValue = (packedValue & 0xFFFFFF00) | value; } }
         public byte G { get { return (byte)(packedValue >> 8); } set { packedValue = (packedValue & 0xFFFF00FF) | ((uint)value << 8); } }
         public byte B { get { return (byte)(packedValue >> 16); } set { packedValue = (packedValue & 0xFF00FFFF) | ((uint)value << 16); } }
         public byte A { get { return (byte)(packedValue >> 24); } set { packedValue = (packedValue & 0x00FFFFFF) | ((uint)value << 24); } }
-
-        public uint PackedValue { get { return packedValue; } set { packedValue = value; } }
 
         public static Color Transparent { get { return new Color(0, 0, 0, 0); } }
         public static Color White { get { return new Color(255, 255, 255); } }
@@ -242,13 +189,11 @@ namespace Microsoft.Xna.Framework
         public static Color Red { get { return new Color(255, 0, 0); } }
         public static Color Green { get { return new Color(0, 128, 0); } }
         public static Color Lime { get { return new Color(0, 255, 0); } }
-        public static Color Blue { get { return new Color(0, 0, 255); } }
         public static Color Yellow { get { return new Color(255, 255, 0); } }
         public static Color Orange { get { return new Color(255, 165, 0); } }
         public static Color Magenta { get { return new Color(255, 0, 255); } }
         public static Color Aqua { get { return new Color(0, 255, 255); } }
         public static Color Gray { get { return new Color(128, 128, 128); } }
-        public static Color CornflowerBlue { get { return new Color(100, 149, 237); } }
 
         public Vector3 ToVector3()
         {
@@ -280,22 +225,11 @@ namespace Microsoft.Xna.Framework
             return result;
         }
 
-        public static Color operator *(float scale, Color value)
-        {
-            return value * scale;
-        }
-
         public static bool operator ==(Color a, Color b) { return a.packedValue == b.packedValue; }
         public static bool operator !=(Color a, Color b) { return a.packedValue != b.packedValue; }
 
-        public bool Equals(Color other) { return packedValue == other.packedValue; }
         public override bool Equals(object obj) { return obj is Color && ((Color)obj).packedValue == packedValue; }
         public override int GetHashCode() { return packedValue.GetHashCode(); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.CurrentCulture, "{{R:{0} G:{1} B:{2} A:{3}}}", R, G, B, A);
-        }
 
         private static uint Pack(byte r, byte g, byte b, byte a)
         {
@@ -320,11 +254,8 @@ namespace Microsoft.Xna.Framework
 
     public static class MathHelper
     {
-        public const float E = (float)Math.E;
         public const float Pi = (float)Math.PI;
         public const float TwoPi = (float)(Math.PI * 2.0);
-        public const float PiOver2 = (float)(Math.PI / 2.0);
-        public const float PiOver4 = (float)(Math.PI / 4.0);
 
         public static float Clamp(float value, float min, float max)
         {
@@ -354,35 +285,9 @@ namespace Microsoft.Xna.Framework
         {
             return Math.Min(value1, value2);
         }
-
-        public static float ToRadians(float degrees)
-        {
-            return degrees * (Pi / 180f);
-        }
-
-        public static float ToDegrees(float radians)
-        {
-            return radians * (180f / Pi);
-        }
-
-        /// <summary>Reduces an angle to the range (-Pi, Pi].</summary>
-        public static float WrapAngle(float angle)
-        {
-            angle = (float)Math.IEEERemainder(angle, TwoPi);
-            if (angle <= -Pi)
-            {
-                angle += TwoPi;
-            }
-            else if (angle > Pi)
-            {
-                angle -= TwoPi;
-            }
-            return angle;
-        }
     }
 
-    [Serializable]
-    public struct Rectangle : IEquatable<Rectangle>
+    public struct Rectangle
     {
         public int X;
         public int Y;
@@ -397,29 +302,7 @@ namespace Microsoft.Xna.Framework
             Height = height;
         }
 
-        public static Rectangle Empty { get { return new Rectangle(); } }
-
-        public int Left { get { return X; } }
-        public int Right { get { return X + Width; } }
-        public int Top { get { return Y; } }
-        public int Bottom { get { return Y + Height; } }
-        public bool IsEmpty { get { return Width == 0 && Height == 0 && X == 0 && Y == 0; } }
-
-        public bool Contains(int x, int y)
-        {
-            return X <= x && x < X + Width && Y <= y && y < Y + Height;
-        }
-
-        public bool Intersects(Rectangle value)
-        {
-            return value.X < X + Width && X < value.X + value.Width && value.Y < Y + Height && Y < value.Y + value.Height;
-        }
-
-        public static bool operator ==(Rectangle a, Rectangle b) { return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height; }
-        public static bool operator !=(Rectangle a, Rectangle b) { return !(a == b); }
-
-        public bool Equals(Rectangle other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Rectangle && this == (Rectangle)obj; }
+        public override bool Equals(object obj) { return obj is Rectangle && X == ((Rectangle)obj).X && Y == ((Rectangle)obj).Y && Width == ((Rectangle)obj).Width && Height == ((Rectangle)obj).Height; }
         public override int GetHashCode() { return X ^ (Y << 8) ^ (Width << 16) ^ (Height << 24); }
 
         public override string ToString()
