@@ -16,8 +16,7 @@ using Microsoft.Xna.Framework;
 namespace K2K_PrinoRo.Displays
 {
     /// <summary>
-    /// Describes the Informations which gets display when a Monster kill game is over:
-    /// the reached score and each highscore list with the new entry marked
+    /// Game over in Monster kill: the reached score and each highscore list with the new entry marked.
     /// </summary>
     public class EndContentMonsterKill : IGameEndContent
     {
@@ -63,20 +62,11 @@ namespace K2K_PrinoRo.Displays
             AddText("GAME OVER", ContentCentre.fntScoreboard1, 32, 48, HorizontalAlignment.Center, 0, 220, z, Color.White);
 
             //Create the text for the reached score
-            if (highscore != null)
-            {
-                AddText(highscore.Name ?? string.Empty, ContentCentre.fntScoreboard1, 32, 48, HorizontalAlignment.Left, -ScoreXSpacer, ScoreY, z, NewEntryColor);
-                AddText(highscore.Score.ToString(), ContentCentre.fntScoreboard1, 32, 48, HorizontalAlignment.Right, ScoreXSpacer, ScoreY, z, NewEntryColor);
-            }
+            AddText(highscore.Name, ContentCentre.fntScoreboard1, 32, 48, HorizontalAlignment.Left, -ScoreXSpacer, ScoreY, z, NewEntryColor);
+            AddText(highscore.Score.ToString(), ContentCentre.fntScoreboard1, 32, 48, HorizontalAlignment.Right, ScoreXSpacer, ScoreY, z, NewEntryColor);
 
             //Create the texts for the highscore lists, the most important one first
-            HighscoreAggregate highscores = scrGame.GameMode.GetHighscoreAggregate();
-            if (highscores == null || highscores.HighscoreLists == null)
-            {
-                return;
-            }
-
-            List<HighscoreAggregate.HighscoreList> lists = highscores.HighscoreLists
+            List<HighscoreAggregate.HighscoreList> lists = scrGame.GameMode.GetHighscoreAggregate().HighscoreLists
                 .OrderByDescending(l => l.HighscoreListType.TableImportanceValue())
                 .ToList();
 
@@ -86,12 +76,12 @@ namespace K2K_PrinoRo.Displays
 
                 AddText(lists[i].HighscoreListType.ToTypeNameGame(), ContentCentre.fntScoreboard1, 24, 36, HorizontalAlignment.Center, x, ListTitleY, z, Color.White);
 
-                List<Highscore> entries = lists[i].Highscores ?? new List<Highscore>();
+                List<Highscore> entries = lists[i].Highscores;
                 for (int j = 0; j < ListLength; j++)
                 {
                     float y = ListEntryY - j * ListEntryYSpacer;
 
-                    if (j < entries.Count && entries[j] != null)
+                    if (j < entries.Count)
                     {
                         Color color = ReferenceEquals(entries[j], highscore) ? NewEntryColor : EntryColor;
 

@@ -11,14 +11,12 @@ namespace K2K_PrinoRo.Displays
     /// </summary>
     public class MonsterHUD
     {
-        public FloatingMonster Monster { get; private set; }
-
+        FloatingMonster Monster;
         Sprite HealthBarBack;
         Sprite HealthBar;
 
         public MonsterHUD(FloatingMonster monster)
         {
-            // Initialize the properties
             Monster = monster;
 
             HealthBarBack = SpriteManager.AddSprite(ContentCentre.texSinglePixel);

@@ -8,7 +8,6 @@ namespace K2K_PrinoRo.Entities
     /// </summary>
     public interface IDamager
     {
-        DamagerTypes DamagerType { get; }
         IActor Owner { get; }
         float Damage { get; }
         Vector2 OwnerPositionWhenFired { get; }

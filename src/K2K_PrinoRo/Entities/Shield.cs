@@ -24,7 +24,6 @@ namespace K2K_PrinoRo.Entities
         private Sprite sprite;
         private CollisionShapeCircle boundingCircle;
         private float timeLeft;
-        private bool destroyed;
 
         #endregion
 
@@ -67,7 +66,6 @@ namespace K2K_PrinoRo.Entities
 
             ShieldEnabled = false;
             timeLeft = 0;
-            destroyed = false;
         }
 
         /// <summary>
@@ -76,9 +74,6 @@ namespace K2K_PrinoRo.Entities
         /// </summary>
         public override void Destroy(bool forced)
         {
-            if (destroyed)
-                return;
-
             if (!forced && !DestroyMe)
             {
                 ShieldEnabled = false;
@@ -86,9 +81,6 @@ namespace K2K_PrinoRo.Entities
                 DestroyMe = true;
                 return;
             }
-
-            destroyed = true;
-            ShieldEnabled = false;
 
             SpriteManager.RemoveSprite(sprite);
             ShapeManager.Remove(boundingCircle);
@@ -119,9 +111,6 @@ namespace K2K_PrinoRo.Entities
         /// <summary>Turns the shield on for some seconds.</summary>
         public void EnableShield(float seconds)
         {
-            if (destroyed || DestroyMe)
-                return;
-
             timeLeft = seconds;
             ShieldEnabled = true;
             sprite.Alpha = 1;

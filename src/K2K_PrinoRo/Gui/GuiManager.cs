@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using K2K_PrinoRo.Gui.GuiInput;
 
 namespace K2K_PrinoRo.Gui
@@ -62,10 +61,6 @@ namespace K2K_PrinoRo.Gui
 
         public void RemoveWindow(GuiWindow window)
         {
-            if (!windows.Contains(window))
-            {
-                return;
-            }
             bool wasOnTop = window == TopWindow;
             windows.Remove(window);
             window.Dispose();
@@ -88,7 +83,7 @@ namespace K2K_PrinoRo.Gui
         /// <summary>Listen to these input sources (instead of the ones added before).</summary>
         public void AddInputSources(IGuiInputSource[] sources)
         {
-            inputSources = sources.Where(s => s != null).ToArray();
+            inputSources = sources;
         }
 
         public void RemoveAllInputSources()
@@ -113,7 +108,7 @@ namespace K2K_PrinoRo.Gui
             }
 
             // A handler may close the window, open another or stop input: check before every call.
-            foreach (IGuiInputSource source in inputSources.ToArray())
+            foreach (IGuiInputSource source in inputSources)
             {
                 if (!IsGettingInput(window)) return;
                 int digitalMovement = source.GetDigitalVerticalMovement();
@@ -165,8 +160,6 @@ namespace K2K_PrinoRo.Gui
         public void Dispose()
         {
             RemoveAllWindows();
-            RemoveAllInputSources();
-            lastUpdatedWindow = null;
         }
 
         #endregion

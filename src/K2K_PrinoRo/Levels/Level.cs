@@ -48,11 +48,7 @@ namespace K2K_PrinoRo.Levels
             if (gridX < 0 || gridY < 0 || gridX >= Info.LevelWidth || gridY >= Info.LevelHeight)
                 return WallCell;
 
-            string[] layout = Layout;
-            if (gridY >= layout.Length || gridX >= layout[gridY].Length)
-                return WallCell;
-
-            return layout[gridY][gridX];
+            return Layout[gridY][gridX];
         }
 
         /// <summary>Whether the cell is solid; outside the grid is solid.</summary>

@@ -28,10 +28,7 @@ namespace K2K_PrinoRo.Levels
 
         private ScrGame scrGame;
         private Sprite background;
-        private List<Wall> walls;
         private Elevator[] elevators;
-        private List<PickupAmmo> ammoPickups;
-        private Scoreboard scoreboard;
 
         #endregion
 
@@ -48,9 +45,7 @@ namespace K2K_PrinoRo.Levels
             this.scrGame = scrGame;
             this.Level = level;
 
-            walls = new List<Wall>();
             elevators = new Elevator[Level.ElevatorCount];
-            ammoPickups = new List<PickupAmmo>();
         }
 
         #endregion
@@ -72,11 +67,11 @@ namespace K2K_PrinoRo.Levels
 
                     if (cell == Level.WallCell)
                     {
-                        walls.Add(new Wall(scrGame, gridX, gridY));
+                        new Wall(scrGame, gridX, gridY);
                     }
                     else if (cell == Level.AmmoCell)
                     {
-                        ammoPickups.Add(new PickupAmmo(scrGame, position.X, position.Y, true));
+                        new PickupAmmo(scrGame, position.X, position.Y, true);
                     }
                     else if (cell == Level.ScoreboardCell)
                     {
@@ -95,12 +90,9 @@ namespace K2K_PrinoRo.Levels
                 }
             }
 
-            if (scoreboardCells > 0)
-            {
-                Vector2 center = scoreboardCellsSum / scoreboardCells;
-                scoreboard = new Scoreboard(scrGame, center.X, center.Y, ScoreboardColor);
-                scoreboard.ScoreboardContent = scrGame.GameMode.GetScoreboardContent(scoreboard);
-            }
+            Vector2 center = scoreboardCellsSum / scoreboardCells;
+            Scoreboard scoreboard = new Scoreboard(scrGame, center.X, center.Y, ScoreboardColor);
+            scoreboard.ScoreboardContent = scrGame.GameMode.GetScoreboardContent(scoreboard);
 
             background = SpriteManager.AddSprite(ContentCentre.texBackground);
             background.PixelSize = 0.5f;
@@ -115,15 +107,7 @@ namespace K2K_PrinoRo.Levels
         /// </summary>
         public void Destroy()
         {
-            if (background != null)
-            {
-                SpriteManager.RemoveSprite(background);
-                background = null;
-            }
-
-            walls.Clear();
-            ammoPickups.Clear();
-            scoreboard = null;
+            SpriteManager.RemoveSprite(background);
         }
 
         /// <summary>Whether the grid cell is solid; outside the grid is solid.</summary>
@@ -151,9 +135,6 @@ namespace K2K_PrinoRo.Levels
                 for (int gridX = 0; gridX < Info.LevelWidth; gridX++)
                     if (Level.GetCell(gridX, gridY) == Level.FreeCell && (!onGround || Level.IsSolid(gridX, gridY + 1)))
                         spots.Add(new Vector2(gridX, gridY));
-
-            if (spots.Count == 0)
-                return Vector2.Zero;
 
             return FromGridToActual(spots[FlatRedBallServices.Random.Next(spots.Count)]);
         }

@@ -59,8 +59,7 @@ namespace K2K_PrinoRo.Lighting
 
         public void AddLight(Light light)
         {
-            if (!lights.Contains(light))
-                lights.Add(light);
+            lights.Add(light);
         }
 
         public void RemoveLight(Light light)
@@ -113,8 +112,6 @@ namespace K2K_PrinoRo.Lighting
 
         public void Destroy()
         {
-            lights.Clear();
-
             lightmap.Dispose();
             spriteBatch.Dispose();
         }

@@ -40,8 +40,6 @@ namespace K2K_PrinoRo.Others
                 try
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                    request.Method = "GET";
-                    request.Accept = "application/json";
                     request.Timeout = RequestTimeout;
 
                     HighscoreAggregate model;

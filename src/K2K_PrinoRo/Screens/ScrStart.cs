@@ -19,8 +19,6 @@ namespace K2K_PrinoRo.Screens
         bool waitingForRelease;
         // Any key was pressed: go on once it is let go, so the same key does not skip the credits too
         bool keyPressed;
-        bool addedInputSources;
-        bool done;
 
         #endregion
 
@@ -61,14 +59,12 @@ namespace K2K_PrinoRo.Screens
 
             waitingForRelease = true;
             keyPressed = false;
-            done = false;
 
             Kill2KillGame game = (Kill2KillGame)FlatRedBallServices.Game;
             if (game.errorOnLoadingSettings)
             {
                 // The defaults are in use: tell the user first, OK closes the message
                 game.GuiManager.AddInputSources(GuiInputSourceFactory.CreateAllPossibleInputSources());
-                addedInputSources = true;
                 game.GuiManager.AddWindow(new MessageMenu(game.GuiManager, Info.CurrentCulture.ErrorLoadingSettings));
             }
         }
@@ -78,10 +74,6 @@ namespace K2K_PrinoRo.Screens
             base.Activity(firstTimeCalled);
 
             Kill2KillGame game = (Kill2KillGame)FlatRedBallServices.Game;
-            if (done)
-            {
-                return;
-            }
             if (game.GuiManager.HasWindows)
             {
                 waitingForRelease = true;
@@ -99,7 +91,6 @@ namespace K2K_PrinoRo.Screens
             }
             else if (keyPressed)
             {
-                done = true;
                 game.StartScreenFinished();
             }
         }
@@ -114,10 +105,7 @@ namespace K2K_PrinoRo.Screens
             }
             SpriteManager.RemoveSprite(pressKey);
 
-            if (addedInputSources)
-            {
-                ((Kill2KillGame)FlatRedBallServices.Game).GuiManager.RemoveAllInputSources();
-            }
+            ((Kill2KillGame)FlatRedBallServices.Game).GuiManager.RemoveAllInputSources();
 
             base.Destroy();
         }

@@ -7,8 +7,6 @@ namespace K2K_PrinoRo.Screens
     {
         #region Properties
 
-        public string ContentManagerName { get; private set; }
-
         /// <summary>Set by MoveToScreen: the ScreenManager then destroys this screen and starts NextScreen.</summary>
         public bool IsActivityFinished { get; private set; }
 
@@ -22,7 +20,6 @@ namespace K2K_PrinoRo.Screens
 
         public Screen(string contentManagerName)
         {
-            ContentManagerName = contentManagerName;
             IsActivityFinished = false;
             NextScreen = null;
             ShouldUpdateGui = true;

@@ -28,11 +28,6 @@ namespace K2K_PrinoRo.Screens
         /// <summary>Run the current screen; when it has moved on, destroy it and start the next one.</summary>
         public static void Activity()
         {
-            if (CurrentScreen == null)
-            {
-                return;
-            }
-
             if (!CurrentScreen.IsActivityFinished)
             {
                 bool firstTimeCalled = firstActivityCall;
@@ -44,7 +39,6 @@ namespace K2K_PrinoRo.Screens
             {
                 string nextScreen = CurrentScreen.NextScreen;
                 CurrentScreen.Destroy();
-                CurrentScreen = null;
                 CurrentScreen = LoadScreen(nextScreen);
             }
         }

@@ -9,9 +9,6 @@ namespace K2K_PrinoRo.Controllers.MonsterControllers
     /// </summary>
     public interface IMonsterController
     {
-        /// <summary>Rises while the players kill monsters.</summary>
-        int DifficultyLevel { get; }
-
         /// <summary>Seconds between two breadcrumbs dropped by a player character.</summary>
         float BreadcrumbDropInterval { get; }
 

@@ -47,8 +47,6 @@ namespace K2K_PrinoRo.Controllers.MonsterControllers
 
         #region Properties
 
-        public int DifficultyLevel { get; private set; }
-
         public float BreadcrumbDropInterval { get { return .2f; } }
 
         public List<Breadcrumb> Breadcrumbs { get; private set; }
@@ -65,7 +63,6 @@ namespace K2K_PrinoRo.Controllers.MonsterControllers
             breadcrumbDroppers = new Dictionary<PlayerCharacter, BvrBreadcrumbDropper>();
             Breadcrumbs = new List<Breadcrumb>();
 
-            DifficultyLevel = 0;
             monstersKilled = 0;
             timeUntilSpawn = FirstSpawnDelay;
         }
@@ -101,12 +98,6 @@ namespace K2K_PrinoRo.Controllers.MonsterControllers
         public void MonsterGotKilled(Entity monster, IActor killer)
         {
             monstersKilled++;
-            DifficultyLevel = monstersKilled / KillsPerDifficultyLevel;
-
-            if (monster is FloatingMonster)
-            {
-                monsters.Remove((FloatingMonster)monster);
-            }
 
             // Leave a pickup where the monster died
             PlayerCharacter killerCharacter = killer as PlayerCharacter;
@@ -141,6 +132,11 @@ namespace K2K_PrinoRo.Controllers.MonsterControllers
         #endregion //Public Methods
 
         #region Private Methods
+
+        private int DifficultyLevel
+        {
+            get { return monstersKilled / KillsPerDifficultyLevel; }
+        }
 
         private int MonstersAlive
         {

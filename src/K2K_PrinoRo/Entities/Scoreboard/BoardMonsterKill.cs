@@ -48,15 +48,14 @@ namespace K2K_PrinoRo.Entities.Scoreboard
 
         public void Update()
         {
-            Highscore current = scoreboard.ScrGame.GameMode.GetCurrentHighscore();
-            int score = current != null ? current.Score : 0;
+            int score = scoreboard.ScrGame.GameMode.GetCurrentHighscore().Score;
             labelScore.DisplayText = score.ToString();
 
             Highscore best = FindBestListedHighscore();
             if (best != null)
             {
                 labelBest.DisplayText = best.Score.ToString();
-                labelBestName.DisplayText = best.Name ?? string.Empty;
+                labelBestName.DisplayText = best.Name;
             }
             else
             {
@@ -72,16 +71,8 @@ namespace K2K_PrinoRo.Entities.Scoreboard
 
         private Highscore FindBestListedHighscore()
         {
-            HighscoreAggregate highscores = scoreboard.ScrGame.GameMode.GetHighscoreAggregate();
-            if (highscores == null || highscores.HighscoreLists == null)
-            {
-                return null;
-            }
-
-            return highscores.HighscoreLists
-                .Where(l => l.Highscores != null)
+            return scoreboard.ScrGame.GameMode.GetHighscoreAggregate().HighscoreLists
                 .SelectMany(l => l.Highscores)
-                .Where(h => h != null)
                 .OrderByDescending(h => h.Score)
                 .FirstOrDefault();
         }

@@ -5,8 +5,5 @@ namespace K2K_PrinoRo.Entities.World
     /// </summary>
     public interface IPickable
     {
-        bool IsPickable { get; }
-
-        void PickedUp(IActor actor);
     }
 }

@@ -3,35 +3,19 @@ namespace Killerdata.Domain.Constants
     public static class HighscoreListTypesExtensions
     {
         /// <summary>
-        /// How much a place in this list counts: the higher, the more important (the informer reports the most important list first).
+        /// The higher, the more important the list (the online list comes first).
         /// </summary>
         public static int TableImportanceValue(this HighscoreListTypes highscoreListType)
         {
-            switch (highscoreListType)
-            {
-                case HighscoreListTypes.Online:
-                    return 2;
-                case HighscoreListTypes.Local:
-                    return 1;
-                default:
-                    return 0;
-            }
+            return highscoreListType == HighscoreListTypes.Online ? 2 : 1;
         }
 
         /// <summary>
-        /// The word the game shows for this list (highscore informer, game over window).
+        /// The word the game shows for this list ("local", "online").
         /// </summary>
         public static string ToTypeNameGame(this HighscoreListTypes highscoreListType)
         {
-            switch (highscoreListType)
-            {
-                case HighscoreListTypes.Online:
-                    return "online";
-                case HighscoreListTypes.Local:
-                    return "local";
-                default:
-                    return highscoreListType.ToString().ToLowerInvariant();
-            }
+            return highscoreListType.ToString().ToLowerInvariant();
         }
     }
 }

@@ -18,20 +18,13 @@ namespace Killerdata.Domain.Entities
 
         public int PlayerCount { get; set; }
 
-        /// <summary>Duration of the battle in milliseconds.</summary>
+        /// <summary>In milliseconds.</summary>
         public int Duration { get; set; }
 
-        /// <summary>True when the battle was played to its end (game over).</summary>
         public bool Finished { get; set; }
 
-        /// <summary>The highscore reached in this battle (null in modes without highscores).</summary>
         public Highscore Highscore { get; set; }
 
         public List<Kill> Kills { get; set; }
-
-        public BattleDataAggregate()
-        {
-            Kills = new List<Kill>();
-        }
     }
 }

@@ -20,11 +20,6 @@ namespace Killerdata.Domain.Entities
         /// </summary>
         public void UpdateList(HighscoreList highscoreList)
         {
-            if (highscoreList == null)
-            {
-                return;
-            }
-
             int index = HighscoreLists.FindIndex(l => l.HighscoreListType == highscoreList.HighscoreListType);
             if (index >= 0)
             {
@@ -44,11 +39,6 @@ namespace Killerdata.Domain.Entities
             public HighscoreListTypes HighscoreListType { get; set; }
 
             public List<Highscore> Highscores { get; set; }
-
-            public HighscoreList()
-            {
-                Highscores = new List<Highscore>();
-            }
         }
     }
 }
