@@ -59,13 +59,7 @@ namespace K2K_PrinoRo.Tests
             using (var api = new ApiStandIn())
             using (var driver = new GameDriver())
             {
-                driver.Frames(1);
-                driver.ToMainMenu();
-                driver.Press(Keys.Enter);
-                driver.Press(Keys.Enter);
-                driver.Press(Keys.RightShift);
-                driver.Press(Keys.Enter);
-                driver.Until(() => driver.Screen is ScrGame);
+                GameJobTests.StartRound(driver, false, Keys.RightShift);
                 driver.Frames(10);
                 driver.Press(Keys.Enter);
 
@@ -117,13 +111,7 @@ namespace K2K_PrinoRo.Tests
 
             using (var driver = new GameDriver(Encoding.UTF8.GetString(xml.ToArray())))
             {
-                driver.Frames(1);
-                driver.ToMainMenu();
-                driver.Press(Keys.Enter);
-                driver.Press(Keys.Enter);
-                driver.Press(Keys.RightShift);
-                driver.Press(Keys.Enter);
-                driver.Until(() => driver.Screen is ScrGame);
+                GameJobTests.StartRound(driver, false, Keys.RightShift);
 
                 // Leave the game screen at once (pause menu, "To menu"): its battle data goes nowhere.
                 driver.Frames(10);
