@@ -7,6 +7,7 @@ using K2K_PrinoRo.Collision;
 using K2K_PrinoRo.Entities;
 using K2K_PrinoRo.Entities.Monsters;
 using K2K_PrinoRo.Entities.World;
+using K2K_PrinoRo.Gui;
 using K2K_PrinoRo.Others;
 using K2K_PrinoRo.Screens;
 using K2K_PrinoRo.Weaponry;
@@ -65,6 +66,64 @@ namespace K2K_PrinoRo.Tests
                 var local = driver.Game.GetHighscores(GameModesEnum.MonsterKill).HighscoreLists.Single(l => l.HighscoreListType == HighscoreListTypes.Local);
                 Assert.Equal(new[] { "Dick 1" }, local.Highscores.Select(h => h.Name + " " + h.Score));
                 Assert.Same(local.Highscores, Info.userSettings.MonsterKillHighscores);
+            }
+        }
+
+        [Fact]
+        public void TwoPlayersNameTheirTeamAtMonsterKillStartAndTheScoreGoesByIt()
+        {
+            using (var driver = new GameDriver())
+            {
+                driver.ToMainMenu();
+                driver.Until(() => driver.TopWindow is MainMenu);
+                driver.Frames(2);
+                driver.Press(Keys.Enter);
+                driver.Press(Keys.Enter);
+                driver.Press(Keys.RightShift);
+                driver.Press(Keys.LeftShift);
+                driver.Press(Keys.Enter);
+                Assert.IsType<ChangeNameMenu>(driver.TopWindow);
+                Assert.Contains("Enter team name", driver.TopWindowTexts);
+                Assert.Contains(driver.TopWindowTexts, t => t.TrimEnd('_', ' ') == "Team");
+
+                // OK on an emptied name closes the window and starts nothing
+                for (int i = 0; i < 4; i++)
+                    driver.Press(Keys.Back);
+                driver.Press(Keys.Enter);
+                Assert.IsType<LoginMenu>(driver.TopWindow);
+                driver.Frames(30);
+                Assert.IsType<ScrMenus>(driver.Screen);
+
+                driver.Press(Keys.Enter);
+                Assert.IsType<ChangeNameMenu>(driver.TopWindow);
+                for (int i = 0; i < 4; i++)
+                    driver.Press(Keys.Back);
+                foreach (Keys key in new[] { Keys.W, Keys.O, Keys.L, Keys.V, Keys.E, Keys.S })
+                    driver.Press(key);
+                driver.Press(Keys.Enter);
+                driver.Until(() => driver.Screen is ScrGame);
+                ScrGame game = (ScrGame)driver.Screen;
+                driver.Frames(2);
+                driver.Press(Keys.Enter);
+                driver.Until(() => game.State == ScrGame.GameStates.Running);
+                driver.Frames(1);
+                PlayerCharacter player = driver.Game.Players[0].PlayerCharacter;
+                driver.Until(() => !game.Entities.OfType<Shield>().Single(s => s.Parent == player).ShieldEnabled);
+                player.OnCollision(new Hit(null, 100));
+                driver.Until(() => game.State == ScrGame.GameStates.GameOver, 120);
+                Assert.Contains("wolves", ShownTexts(driver.Game.GuiManager.GuiZ));
+
+                // End game (the game over menu takes keys after half a second), then Quit saves the settings
+                System.Threading.Thread.Sleep(600);
+                driver.Frames(2);
+                driver.Press(Keys.Escape);
+                driver.Until(() => driver.TopWindow is MainMenu);
+                driver.Frames(2);
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Down);
+                driver.Press(Keys.Enter);
+                driver.Until(() => !driver.Game.IsActive);
+                Assert.Contains("<TeamName>wolves</TeamName>", System.IO.File.ReadAllText(driver.SettingsFile));
             }
         }
 
@@ -185,6 +244,8 @@ namespace K2K_PrinoRo.Tests
             foreach (Keys key in joinKeys)
                 driver.Press(key);
             driver.Press(Keys.Enter);
+            if (!deathmatch)
+                driver.Press(Keys.Enter);   // OK in the name window Start opens in Monster kill
             driver.Until(() => driver.Screen is ScrGame);
             return (ScrGame)driver.Screen;
         }

@@ -7,9 +7,9 @@ namespace Killerdata.Domain.Constants
     {
         SurvivalMonsters = 0,
         DeathMatch = 1,
-        TeamDeathMatch = 2,
 
         MonsterKill = SurvivalMonsters,
+        TeamDeathMatch = SurvivalMonsters,
         HeroesAgainstInvaders = SurvivalMonsters,
         Deathmatch = DeathMatch
     }
