@@ -74,9 +74,7 @@ namespace K2K_PrinoRo.Tests
         {
             using (var driver = new GameDriver())
             {
-                driver.ToMainMenu();
-                driver.Until(() => driver.TopWindow is MainMenu);
-                driver.Frames(2);
+                MenuJobTests.ToMainMenu(driver);
                 driver.Press(Keys.Enter);
                 driver.Press(Keys.Enter);
                 driver.Press(Keys.RightShift);

@@ -156,7 +156,7 @@ namespace K2K_PrinoRo.Tests
         }
 
         /// <summary>To the main menu, once it takes keys (a new window gets no input in its first frame).</summary>
-        private static void ToMainMenu(GameDriver driver)
+        internal static void ToMainMenu(GameDriver driver)
         {
             driver.ToMainMenu();
             driver.Until(() => driver.TopWindow is MainMenu);
