@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using FlatRedBall;
 using FlatRedBall.Graphics;
 using K2K_PrinoRo.Collision;
+using K2K_PrinoRo.Displays;
 using K2K_PrinoRo.Entities;
 using K2K_PrinoRo.Entities.Monsters;
 using K2K_PrinoRo.Entities.World;
@@ -170,6 +172,9 @@ namespace K2K_PrinoRo.Tests
                 player.Position = new Vector3(-512, -320, player.Z);   // bottom left, the long way to the right
                 WeaponManager weapons = player.WeaponManager;
                 int ammoStart = weapons.Weapon.AmmoStart;
+                object hud = typeof(PlayerCharacter).GetField("playerHUD", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+                Sprite ammoBar = (Sprite)typeof(PlayerHUD).GetField("AmmoBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hud);
+                Assert.True(ammoBar.Visible);
                 Assert.NotEqual(Weapons.RROD, weapons.Weapon.WeaponType);
                 Assert.Equal(ammoStart, weapons.Ammo);
 
@@ -193,6 +198,7 @@ namespace K2K_PrinoRo.Tests
                 Assert.True(warned50, "no 50% ammo warning");
                 Assert.True(warned20, "no low ammo warning");
                 Assert.Contains("rrod", ShownTexts());
+                Assert.False(ammoBar.Visible);   // the RROD has no ammo
             }
         }
 

@@ -30,6 +30,11 @@ namespace K2K_PrinoRo.Tests
             {
                 get { return Enumerable.Range(0, menuItems.Count).Where(i => menuItems[i].IsSelected).ToArray(); }
             }
+
+            public GuiMenuItem LastItem
+            {
+                get { return menuItems[menuItems.Count - 1]; }
+            }
         }
 
         [Theory]
@@ -56,6 +61,23 @@ namespace K2K_PrinoRo.Tests
                     menu.VerticalMovement(move, digital);
                 }
                 Assert.Equal(new[] { expected }, menu.SelectedIndices);
+                menu.Dispose();
+            }
+        }
+
+        [Fact]
+        public void RemovingTheSelectedLastItemSelectsTheFirstEnabledItem()
+        {
+            using (var driver = new GameDriver())
+            {
+                driver.Frames(1);
+                driver.Until(() => driver.Screen is ScrStart);
+                var menu = new RowMenu(driver.Game.GuiManager, "011");
+                menu.Update();
+                menu.VerticalMovement(1f, true);
+                menu.RemoveMenuItem(menu.LastItem);
+                menu.Update();
+                Assert.Equal(new[] { 1 }, menu.SelectedIndices);
                 menu.Dispose();
             }
         }

@@ -6,9 +6,9 @@ namespace K2K_PrinoRo.Others
 {
     public class AudioManager
     {
-        #region Inner Structs
+        #region Inner Classes
 
-        public struct ExtendedCue
+        public class ExtendedCue
         {
             // Properties
             public Cue Cue
@@ -25,7 +25,6 @@ namespace K2K_PrinoRo.Others
 
             // Initialization
             public ExtendedCue(Cue cue, System.Action callWhenFinished)
-                : this()
             {
                 this.Cue = cue;
                 this.CallWhenFinished = callWhenFinished;
@@ -39,7 +38,7 @@ namespace K2K_PrinoRo.Others
             }
         }
 
-        #endregion //Inner Structs
+        #endregion //Inner Classes
 
         #region Fields
 

@@ -91,7 +91,7 @@ namespace K2K_PrinoRo.Displays
                 {
                     AmmoBar.ScaleX = AmmoBarBack.ScaleX * ((float)Player.WeaponManager.Ammo / (float)Player.WeaponManager.Weapon.AmmoMax);
                     AmmoBar.RelativeX = AmmoBarBack.RelativeX - (AmmoBarBack.ScaleX - AmmoBar.ScaleX);
-                    AmmoBar.Visible = AmmoBarBack.Visible = false;
+                    AmmoBar.Visible = AmmoBarBack.Visible = true;
                 }
                 else
                 {

@@ -302,6 +302,8 @@ namespace K2K_PrinoRo.Gui
                 if (item.IsSelected)
                 {
                     item.DeSelect();
+                    itemSelected = false;
+                    selectionY = 0;
                 }
                 item.Dispose();
                 menuItems.Remove(item);
