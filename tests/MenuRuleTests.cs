@@ -31,9 +31,9 @@ namespace K2K_PrinoRo.Tests
                 get { return Enumerable.Range(0, menuItems.Count).Where(i => menuItems[i].IsSelected).ToArray(); }
             }
 
-            public GuiMenuItem LastItem
+            public GuiMenuItem Item(int index)
             {
-                get { return menuItems[menuItems.Count - 1]; }
+                return menuItems[index];
             }
         }
 
@@ -65,19 +65,21 @@ namespace K2K_PrinoRo.Tests
             }
         }
 
-        [Fact]
-        public void RemovingTheSelectedLastItemSelectsTheFirstEnabledItem()
+        [Theory]
+        [InlineData("011", 2, 1)]   // the selected last item: the first enabled item is selected
+        [InlineData("111", 0, 1)]   // an item above the selected last one: the selection stays on its item
+        public void RemovingAnItemKeepsTheSelectionInsideTheMenu(string enabled, int removed, int expected)
         {
             using (var driver = new GameDriver())
             {
                 driver.Frames(1);
                 driver.Until(() => driver.Screen is ScrStart);
-                var menu = new RowMenu(driver.Game.GuiManager, "011");
+                var menu = new RowMenu(driver.Game.GuiManager, enabled);
                 menu.Update();
-                menu.VerticalMovement(1f, true);
-                menu.RemoveMenuItem(menu.LastItem);
+                menu.VerticalMovement(-1f, true);   // up from the first enabled item wraps to the last
+                menu.RemoveMenuItem(menu.Item(removed));
                 menu.Update();
-                Assert.Equal(new[] { 1 }, menu.SelectedIndices);
+                Assert.Equal(new[] { expected }, menu.SelectedIndices);
                 menu.Dispose();
             }
         }

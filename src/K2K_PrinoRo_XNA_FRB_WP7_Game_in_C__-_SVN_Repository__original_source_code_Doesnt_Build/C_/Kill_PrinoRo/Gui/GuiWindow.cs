@@ -305,6 +305,10 @@ namespace K2K_PrinoRo.Gui
                     itemSelected = false;
                     selectionY = 0;
                 }
+                else if (menuItems.IndexOf(item) < selectionIndex)
+                {
+                    selectionY--;
+                }
                 item.Dispose();
                 menuItems.Remove(item);
             }
