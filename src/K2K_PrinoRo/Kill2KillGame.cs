@@ -24,7 +24,7 @@ namespace K2K_PrinoRo
 
         public GuiManager GuiManager { get; private set; }
         public Player[] Players { get; private set; }
-        public GameModesEnum LastChoosenGameMode { get; private set; }
+        public GameModesEnum LastChosenGameMode { get; private set; }
         public bool errorOnLoadingSettings { get; private set; }
 
         private bool isLoading;
@@ -54,7 +54,7 @@ namespace K2K_PrinoRo
 
             Rectangle properDestinationRectangle = GetProperDestinationRectangle();
 
-            FlatRedBall.SpriteManager.Camera.UsePixelCoordinates(false, 1280, 720);
+            FlatRedBall.SpriteManager.Camera.UsePixelCoordinates(false, Info.WorldWidth, Info.WorldHeight);
             FlatRedBall.SpriteManager.Camera.DestinationRectangle = properDestinationRectangle;
             IsMouseVisible = false;
             ((Form)FlatRedBall.FlatRedBallServices.Owner).FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
@@ -146,7 +146,7 @@ namespace K2K_PrinoRo
 
         public Rectangle GetProperDestinationRectangle()
         {
-            Rectangle properDestinationRectangle = new Rectangle(0, 0, 1280, 720);
+            Rectangle properDestinationRectangle = new Rectangle(0, 0, Info.ResolutionWidth, Info.ResolutionHeight);
             int screenWidth = GraphicsDevice.Adapter.CurrentDisplayMode.Width;
             int screenHeight = GraphicsDevice.Adapter.CurrentDisplayMode.Height;
             // Fix aspect ratio
@@ -192,7 +192,7 @@ namespace K2K_PrinoRo
 
         public void SetGameMode(GameModesEnum gameMode)
         {
-            LastChoosenGameMode = gameMode;
+            LastChosenGameMode = gameMode;
         }
 
         // Screen methods
@@ -276,12 +276,12 @@ namespace K2K_PrinoRo
                             {
                                 list.Highscores.Insert(i, entry);
                                 entered = true;
-                                if (list.Highscores.Count > 3)
-                                    list.Highscores.RemoveRange(3, list.Highscores.Count - 3);
+                                if (list.Highscores.Count > Info.HighscoresListsLength)
+                                    list.Highscores.RemoveRange(Info.HighscoresListsLength, list.Highscores.Count - Info.HighscoresListsLength);
                                 break;
                             }
                         }
-                        if (list.Highscores.Count < 3 && !entered)
+                        if (list.Highscores.Count < Info.HighscoresListsLength && !entered)
                         {
                             list.Highscores.Add(entry);
                         }

@@ -10,27 +10,19 @@ namespace K2K_PrinoRo.Collision
         {
             if (objCollisionShape is CollisionShapeRectangle)
             {
-                CollisionShapeRectangle shapeRectangle = (CollisionShapeRectangle)objCollisionShape;
-
-                return CollideAgainst((AxisAlignedRectangle)shapeRectangle);
+                return CollideAgainst((AxisAlignedRectangle)objCollisionShape);
             }
             else if (objCollisionShape is CollisionShapeCircle)
             {
-                CollisionShapeCircle shapeCircle = (CollisionShapeCircle)objCollisionShape;
-
-                return CollideAgainst((Circle)shapeCircle);
+                return CollideAgainst((Circle)objCollisionShape);
             }
             else if (objCollisionShape is CollisionShapeLine)
             {
-                CollisionShapeLine shapeLine = (CollisionShapeLine)objCollisionShape;
-
-                return CollideAgainst((Line)shapeLine);
+                return CollideAgainst((Line)objCollisionShape);
             }
             else if (objCollisionShape is CollisionShapePolygon)
             {
-                CollisionShapePolygon shapePolygon = (CollisionShapePolygon)objCollisionShape;
-
-                return CollideAgainst((Polygon)shapePolygon);
+                return CollideAgainst((Polygon)objCollisionShape);
             }
             else
             {

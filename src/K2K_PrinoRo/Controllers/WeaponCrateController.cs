@@ -39,8 +39,8 @@ namespace K2K_PrinoRo.Controllers
         /// <summary>Called every frame to check for crate shortage problem.</summary>
         public void Update()
         {
-            var playersWithoutWeapons = this.scrGame.PlayersCharacters.Count(p => p.WeaponManager.Ammo <= 0);
-            if (playersWithoutWeapons > this.weaponCrates.Count)
+            var playersWithoutAmmo = this.scrGame.PlayersCharacters.Count(p => p.WeaponManager.Ammo <= 0);
+            if (playersWithoutAmmo > this.weaponCrates.Count)
             {
                 // There are more players without ammo than existing weapon pickups
                 if (this.detectedCrateShortage)

@@ -21,7 +21,7 @@ namespace K2K_PrinoRo.Displays
             this.labelClock.Red = this.labelClock.Green = this.labelClock.Blue = 1;
             this.labelClock.Alpha = 0.8f;
             this.labelClock.HorizontalAlignment = HorizontalAlignment.Center;
-            this.labelClock.Visible = this.scrGame.GameMode.ShowCLock;
+            this.labelClock.Visible = this.scrGame.GameMode.ShowClock;
         }
 
         public void Destroy()

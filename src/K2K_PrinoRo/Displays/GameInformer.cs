@@ -96,7 +96,7 @@ namespace K2K_PrinoRo.Displays
 
         public void Update()
         {
-            // Check if the text has to be espalnded
+            // Check if the text has to be expanded
             if (timeUntilShowText > 0)
             {
                 timeUntilShowText -= TimeManager.SecondDifference;
@@ -123,7 +123,7 @@ namespace K2K_PrinoRo.Displays
                     System.Math.Max(textListType.Scale - TextScaleVelocity * TimeManager.SecondDifference, TextListTypeScaleDefault);
                 textListTypeShadow.Scale = textListTypeShadow.Spacing = textListType.Scale * TextShadowSizeFactor;
 
-                textSmashed.Scale = textSmashed.Spacing = textListType.Scale * 0.55172414f;
+                textSmashed.Scale = textSmashed.Spacing = textListType.Scale * (TextSmashedScaleDefault / TextListTypeScaleDefault);
                 textSmashedShadow.Scale = textSmashedShadow.Spacing = textSmashed.Scale * TextShadowSizeFactor;
             }
         }
@@ -150,7 +150,7 @@ namespace K2K_PrinoRo.Displays
             textListTypeShadow.Scale = textListTypeShadow.Spacing = textListType.Scale * TextShadowSizeFactor;
             textListTypeShadow.Visible = textListType.Visible;
 
-            textSmashed.Scale = textSmashed.Spacing = textListType.Scale * 0.55172414f;
+            textSmashed.Scale = textSmashed.Spacing = textListType.Scale * (TextSmashedScaleDefault / TextListTypeScaleDefault);
             textSmashed.Visible = true;
             textSmashedShadow.Scale = textSmashedShadow.Spacing = textSmashed.Scale * TextShadowSizeFactor;
             textSmashedShadow.Visible = textSmashed.Visible;

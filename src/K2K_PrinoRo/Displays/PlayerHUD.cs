@@ -44,7 +44,7 @@ namespace K2K_PrinoRo.Displays
             HealthBar.RelativeZ = HealthBarBack.RelativeZ + 0.1f;
             HealthBar.AttachTo(playerCharacter, false);
 
-            Color AmmoBarBackColor = Color.Yellow;
+            Color ammoBarColor = Color.Yellow;
 
             AmmoBarBack = SpriteManager.AddSprite(ContentCentre.texSinglePixel);
             AmmoBarBack.PixelSize = .5f;
@@ -64,9 +64,9 @@ namespace K2K_PrinoRo.Displays
             AmmoBar.PixelSize = .5f;
             AmmoBar.ScaleY = AmmoBarBack.ScaleY + 1;
             AmmoBar.ColorOperation = ColorOperation.ColorTextureAlpha;
-            AmmoBar.Red = AmmoBarBackColor.R / 255f;
-            AmmoBar.Green = AmmoBarBackColor.G / 255f;
-            AmmoBar.Blue = AmmoBarBackColor.B / 255f;
+            AmmoBar.Red = ammoBarColor.R / 255f;
+            AmmoBar.Green = ammoBarColor.G / 255f;
+            AmmoBar.Blue = ammoBarColor.B / 255f;
             AmmoBar.RelativeY = AmmoBarBack.RelativeY;
             AmmoBar.RelativeZ = AmmoBarBack.RelativeZ + 0.1f;
             AmmoBar.AttachTo(playerCharacter, false);

@@ -17,7 +17,7 @@ namespace K2K_PrinoRo.Entities
     {
         private readonly Color Color = Color.Yellow;
 
-        private const float HarmFullDuration = 0.05f;
+        private const float HarmfulDuration = 0.05f;
         private const float ExplosionDuration = 0.8f;
 
         enum States { Moving, Exploding, Done } //moving = moving to position before actually exploding
@@ -64,7 +64,7 @@ namespace K2K_PrinoRo.Entities
             ScrGame.LightEngine.AddLight(light);
 
             boundingCircle = new CollisionShapeCircle();
-            ShapeManager.AddCircle((Circle)boundingCircle);
+            ShapeManager.AddCircle(boundingCircle);
             boundingCircle.Radius = CollisionRadiusInMovingState;
             boundingCircle.AttachTo(this, false);
             boundingCircle.Color = IsSolid ? Info.CollisionSolidColor : Info.CollisionNonSolidColor;
@@ -98,7 +98,7 @@ namespace K2K_PrinoRo.Entities
             SpriteManager.RemoveSprite(sprite);
             ScrGame.LightEngine.RemoveLight(light);
             light.Destroy();
-            ShapeManager.Remove((Circle)boundingCircle);
+            ShapeManager.Remove(boundingCircle);
 
             SpriteManager.RemovePositionedObject(emitterBlood);
 
@@ -193,7 +193,7 @@ namespace K2K_PrinoRo.Entities
         public bool AffectsActor(IActor actor)
         {
             return state == States.Exploding &&
-                timeInCurrentState < HarmFullDuration &&
+                timeInCurrentState < HarmfulDuration &&
                 !affectedActors.Contains(actor);
         }
 

@@ -86,16 +86,12 @@ namespace K2K_PrinoRo.Entities
         }
 
         /// <summary>
-        /// Get a name of thi player.
+        /// Get a name of this player.
         /// </summary>
-        /// <returns>Name of thi player based on the input type.</returns>
+        /// <returns>Name of this player based on the input type.</returns>
         public string GetName()
         {
-            string name = string.Empty;
-
-            name = Info.userSettings.PlayerNames[(int)this.Input.InputType];
-
-            return name;
+            return Info.userSettings.PlayerNames[(int)this.Input.InputType];
         }
     }
 }

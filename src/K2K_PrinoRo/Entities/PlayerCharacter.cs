@@ -91,7 +91,7 @@ namespace K2K_PrinoRo.Entities
         private AirStates airState, prevAirState;
         private float timeInCurrentAirState;
         private bool isRunning;
-        private float timeUntillRespawn;
+        private float timeUntilRespawn;
         private bool godMode;
 
 
@@ -175,7 +175,7 @@ namespace K2K_PrinoRo.Entities
 
             //Physics stuff
             boundingBox = new CollisionShapeRectangle();
-            ShapeManager.AddAxisAlignedRectangle((AxisAlignedRectangle)boundingBox);
+            ShapeManager.AddAxisAlignedRectangle(boundingBox);
             boundingBox.ScaleX = PlayerSize;
             boundingBox.ScaleY = PlayerSize;
             boundingBox.AttachTo(this);
@@ -201,11 +201,11 @@ namespace K2K_PrinoRo.Entities
             Kills = Deaths = Points = 0;
 
             //Calculate the jump power
-            float g = 1125f;
+            float g = -Info.Gravity;
             jumpPower = (float)(g * Math.Sqrt(2 * JumpMaxHeight / g));
 
             Alive = false;
-            timeUntillRespawn = 0;
+            timeUntilRespawn = 0;
 
             Respawn(true);
         }
@@ -241,11 +241,11 @@ namespace K2K_PrinoRo.Entities
             base.Update();
 
             //Check for respawn
-            if (!Alive && timeUntillRespawn > 0)
+            if (!Alive && timeUntilRespawn > 0)
             {
-                timeUntillRespawn -= TimeManager.SecondDifference;
+                timeUntilRespawn -= TimeManager.SecondDifference;
 
-                if (timeUntillRespawn < 0)
+                if (timeUntilRespawn < 0)
                     Respawn(false);
             }
 
@@ -368,19 +368,19 @@ namespace K2K_PrinoRo.Entities
             //Check against bullets
             if (other is IDamager && !shield.ShieldEnabled)
             {
-                IDamager bullet = other as IDamager;
-                if (bullet.AffectsActor(this) && ScrGame.GameMode.DoesDamagerAffectActor(bullet, this))
+                IDamager damager = other as IDamager;
+                if (damager.AffectsActor(this) && ScrGame.GameMode.DoesDamagerAffectActor(damager, this))
                 {
-                    bullet.HitActor(this);
+                    damager.HitActor(this);
 
-                    TakeDamage(bullet, bullet.Owner);
+                    TakeDamage(damager, damager.Owner);
 
                     //Play sound
-                    if (bullet is Bullet  && bullet.Damage < 25)
+                    if (damager is Bullet  && damager.Damage < 25)
                     {
                         AudioManager.Instance.SoundBank.PlayCue("BulletBodyImpact");
                     }
-                    else if (bullet is Bullet || bullet is Explosion || bullet is MeleeHit)
+                    else if (damager is Bullet || damager is Explosion || damager is MeleeHit)
                     {
                         AudioManager.Instance.SoundBank.PlayCue("BodyImpactHeavy");
                     }
@@ -402,9 +402,9 @@ namespace K2K_PrinoRo.Entities
                     int len = Enum.GetValues(typeof(Weapons)).Length - 1;
                     if (FlatRedBallServices.Random.Next(len+1) == 0)
                     {
-                        shield.EnableShield(7);
+                        shield.EnableShield(Info.CharacterShieldDurationAsWeapon);
 
-                        infoText.ShowText(String.Format("{0} second Shield", 7), Color.White);
+                        infoText.ShowText(String.Format("{0} second Shield", Info.CharacterShieldDurationAsWeapon), Color.White);
                     }
                     else
                     {
@@ -425,7 +425,7 @@ namespace K2K_PrinoRo.Entities
             {
                 if (WillPickupBodypart)
                 {
-                    float healBy = (float)Math.Min(Health + ((PickupBodyPart)other).Health, 100) - Health;
+                    float healBy = Math.Min(Health + ((PickupBodyPart)other).Health, 100) - Health;
 
                     Health += healBy;
                     ((PickupBodyPart)other).PickedUp(this);
@@ -464,7 +464,7 @@ namespace K2K_PrinoRo.Entities
         public void PrepareRespawn(float timeToWait)
         {
             Z = -1000;
-            timeUntillRespawn = timeToWait;
+            timeUntilRespawn = timeToWait;
         }
 
         public void SwitchedWeapon(Weapons weaponType)
@@ -518,7 +518,7 @@ namespace K2K_PrinoRo.Entities
                 Alive = false;
                 ScrGame.GameMode.OnPlayerDeath(this);
 
-                Helper.AddKillToBAttleDataModel(ScrGame.BattleDataAggregate, this, shooter, damager, ScrGame.TimePlaying);
+                Helper.AddKillToBattleDataModel(ScrGame.BattleDataAggregate, this, shooter, damager, ScrGame.TimePlaying);
             }
         }
 
@@ -545,7 +545,7 @@ namespace K2K_PrinoRo.Entities
             Position = new Vector3(spawnElevator.SpawnPosition, baseZ);
             spawnElevator.OpenAndCloseDoors();
 
-            shield.EnableShield(3);
+            shield.EnableShield(Info.CharacterShieldDuration);
 
             TimeAlive = 0;
         }

@@ -35,7 +35,7 @@ namespace K2K_PrinoRo.GameModes
 
         #region Properties
 
-        public bool ShowCLock { get { return false; } }
+        public bool ShowClock { get { return false; } }
         public float TimeLimit { get; private set; }
         public float KillLimit { get; private set; }
         public bool GameEnded { get { return endGame && scrGame.TimeLeft <= 0; } }
@@ -112,7 +112,7 @@ namespace K2K_PrinoRo.GameModes
             return null;
         }
 
-        public IGameEndContent GetGameEndContent(Highscore Highscore)
+        public IGameEndContent GetGameEndContent(Highscore highscore)
         {
             return new EndContentDeathMatch(scrGame);
         }

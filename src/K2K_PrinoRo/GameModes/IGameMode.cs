@@ -15,7 +15,7 @@ namespace K2K_PrinoRo.GameModes
     /// </summary>
     public interface IGameMode
     {
-        bool ShowCLock { get; }
+        bool ShowClock { get; }
         float TimeLimit { get; }
         float KillLimit { get; }
         bool GameEnded { get; }
@@ -30,7 +30,7 @@ namespace K2K_PrinoRo.GameModes
         IMonsterController GetMonsterController();
         HighscoreAggregate GetHighscoreAggregate();
         Highscore GetCurrentHighscore();
-        IGameEndContent GetGameEndContent(Highscore Highscore);
+        IGameEndContent GetGameEndContent(Highscore highscore);
         IScoreboardContent GetScoreboardContent(Scoreboard scoreBoard);
         GuiWindow GetGameModeInfoWindow();
         Elevator GetElevatorForActor(IActor actor, bool initialRespawn);

@@ -5,6 +5,7 @@ using K2K_PrinoRo.Entities.Monsters;
 using K2K_PrinoRo.Entities.Scoreboard;
 using K2K_PrinoRo.Entities.World;
 using K2K_PrinoRo.Gui;
+using K2K_PrinoRo.Levels;
 using K2K_PrinoRo.Others;
 using K2K_PrinoRo.Screens;
 using Killerdata.Domain.Constants;
@@ -29,7 +30,7 @@ namespace K2K_PrinoRo.GameModes
         #region Properties
 
         public GameModesEnum GameMode { get { return GameModesEnum.MonsterKill; } }
-        public bool ShowCLock { get { return false; } }
+        public bool ShowClock { get { return false; } }
         public float TimeLimit { get; private set; }
         public float KillLimit { get { return 0; } }
         public bool GameEnded { get { return endGame && scrGame.TimeLeft <= 0; } }
@@ -41,7 +42,7 @@ namespace K2K_PrinoRo.GameModes
         {
             this.scrGame = scrGame;
 
-            randomSpawnIndex = FlatRedBall.FlatRedBallServices.Random.Next(4);
+            randomSpawnIndex = FlatRedBall.FlatRedBallServices.Random.Next(Level.ElevatorCount);
         }
         #endregion
 
@@ -127,9 +128,9 @@ namespace K2K_PrinoRo.GameModes
 
             return highscore;
         }
-        public IGameEndContent GetGameEndContent(Highscore Highscore)
+        public IGameEndContent GetGameEndContent(Highscore highscore)
         {
-            return new EndContentMonsterKill(scrGame, Highscore);
+            return new EndContentMonsterKill(scrGame, highscore);
         }
         public IScoreboardContent GetScoreboardContent(Scoreboard scoreBoard)
         {
@@ -147,7 +148,7 @@ namespace K2K_PrinoRo.GameModes
             {
                 elevators = new List<Elevator>();
 
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < Level.ElevatorCount; i++)
                 {
                     var elevator = scrGame.LevelBuilder.GetElevatorToSpawn(i);
 
@@ -157,7 +158,7 @@ namespace K2K_PrinoRo.GameModes
                     }
                 }
 
-                elevators = elevators.OrderByDescending(e => e.GetShortestDistanceSquaredToPlayer).ToList();
+                elevators = elevators.OrderByDescending(e => e.ShortestDistanceSquaredToPlayer).ToList();
 
                 lastElevatorOfMonsterSpawn = elevators[0];
 
@@ -167,7 +168,7 @@ namespace K2K_PrinoRo.GameModes
             {
                 int index = randomSpawnIndex + (((PlayerCharacter)actor).Player.PlayerIndex);
 
-                if (index >= 4) index -= 4;
+                if (index >= Level.ElevatorCount) index -= Level.ElevatorCount;
 
                 return scrGame.LevelBuilder.GetElevatorToSpawn(index);
             }
@@ -223,9 +224,7 @@ namespace K2K_PrinoRo.GameModes
                         if (highscore.Score <= list.Highscores[i].Score) position++;
                     }
 
-                    var itemPosition = new HighscorePosition { Table = list.HighscoreListType, Position = position };
-
-                    positions.Add(itemPosition);
+                    positions.Add(new HighscorePosition { Table = list.HighscoreListType, Position = position });
                 }
             }
 

@@ -58,7 +58,7 @@ namespace K2K_PrinoRo.Gui
         }
 
 
-        private void br(GuiMenuItem item)
+        private void BackClicked(GuiMenuItem item)
         {
             BackPressed();
         }

@@ -32,7 +32,7 @@ namespace K2K_PrinoRo.Gui
             float startX = -70;
 
             AddMenuItem(new GuiMenuItem(this, "Restart", string.Empty, new Vector2(startX, startY), RestartClicked, null, null));
-            AddMenuItem(new GuiMenuItem(this, "End game", string.Empty, new Vector2(startX, startY - 55), ExitClicked, null, null));
+            AddMenuItem(new GuiMenuItem(this, "End game", string.Empty, new Vector2(startX, startY - GuiMenuItem.StandardItemHeight), ExitClicked, null, null));
 
             this.gameEndContent.AddContent(this.Z);
         }

@@ -41,7 +41,7 @@ namespace K2K_PrinoRo.Gui
             GuiMenuItem.GuiItemDelegate onNextPressed = null,
             GuiMenuItem.GuiItemDelegate onPrevPressed = null)
         {
-            GuiMenuItem item = new GuiMenuItem(this, text, description, new Vector2(XLeft, YTop - (55 * index)), onOkPressed, onNextPressed, onPrevPressed);
+            GuiMenuItem item = new GuiMenuItem(this, text, description, new Vector2(XLeft, YTop - (GuiMenuItem.StandardItemHeight * index)), onOkPressed, onNextPressed, onPrevPressed);
             this.AddMenuItem(item);
             return item;
         }

@@ -21,13 +21,13 @@ namespace K2K_PrinoRo.Gui
             this.listeningState = ListeningStates.NotListening;
             
             // Add a menu item for each binding:
-            this.AddMenuItem((int)GameKeys.Left, "left", this.GetBindingForItem(0),
+            this.AddMenuItem((int)GameKeys.Left, "left", this.GetBindingForItem((int)GameKeys.Left),
                 new GuiMenuItem.GuiItemDelegate((item) => this.BindingClicked(item, GameKeys.Left)), null, null).ShowDescriptionWhenNotSelected = true;
-            this.AddMenuItem((int)GameKeys.Right, "right", this.GetBindingForItem(1),
+            this.AddMenuItem((int)GameKeys.Right, "right", this.GetBindingForItem((int)GameKeys.Right),
                 new GuiMenuItem.GuiItemDelegate((item) => this.BindingClicked(item, GameKeys.Right)), null, null).ShowDescriptionWhenNotSelected = true;
-            this.AddMenuItem((int)GameKeys.Jump, "jump", this.GetBindingForItem(2),
+            this.AddMenuItem((int)GameKeys.Jump, "jump", this.GetBindingForItem((int)GameKeys.Jump),
                 new GuiMenuItem.GuiItemDelegate((item) => this.BindingClicked(item, GameKeys.Jump)), null, null).ShowDescriptionWhenNotSelected = true;
-            this.AddMenuItem((int)GameKeys.Fire, "fire", this.GetBindingForItem(3),
+            this.AddMenuItem((int)GameKeys.Fire, "fire", this.GetBindingForItem((int)GameKeys.Fire),
                 new GuiMenuItem.GuiItemDelegate((item) => this.BindingClicked(item, GameKeys.Fire)), null, null).ShowDescriptionWhenNotSelected = true;
 
             // Add back menu item
@@ -121,8 +121,8 @@ namespace K2K_PrinoRo.Gui
                     switch (gameKey)
                     {
                         case GameKeys.Left: case GameKeys.Right: return "Left stick / D-pad";
-                        case GameKeys.Jump: return Xbox360GamePad.Button.A.ToString() + " / " + Xbox360GamePad.Button.Y.ToString();
-                        case GameKeys.Fire: return "Right trigger / " + Xbox360GamePad.Button.X.ToString();
+                        case GameKeys.Jump: return Info.XboxJump.ToString() + " / " + Info.XboxJumpAlt.ToString();
+                        case GameKeys.Fire: return "Right trigger / " + Info.XboxFireAlt.ToString();
                     }
                     break;
             }

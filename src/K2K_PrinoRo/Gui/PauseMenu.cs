@@ -19,7 +19,7 @@ namespace K2K_PrinoRo.Gui
             #region Add MenuItems
 
             this.AddMenuItem(new GuiMenuItem(this, "Continue", string.Empty, new Vector2(xStart, yStart), new GuiMenuItem.GuiItemDelegate((item) => this.BackPressed()), null, null));
-            this.AddMenuItem(new GuiMenuItem(this, "Restart", string.Empty, new Vector2(xStart, yStart - 55), new GuiMenuItem.GuiItemDelegate(this.RestartClicked), null, null));
+            this.AddMenuItem(new GuiMenuItem(this, "Restart", string.Empty, new Vector2(xStart, yStart - GuiMenuItem.StandardItemHeight), new GuiMenuItem.GuiItemDelegate(this.RestartClicked), null, null));
             this.AddMenuItem(new GuiMenuItem(this, "Input settings", string.Empty, new Vector2(xStart, yStart - 110), new GuiMenuItem.GuiItemDelegate(this.InputSettingsClicked), null, null));
             this.AddMenuItem(new GuiMenuItem(this, "To menu", string.Empty, new Vector2(xStart, yStart - 165), new GuiMenuItem.GuiItemDelegate(this.ExitClicked), null, null));
 

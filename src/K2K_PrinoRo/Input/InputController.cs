@@ -36,19 +36,19 @@ namespace K2K_PrinoRo.Input
 
         public void Update()
         {
-            JumpDown = InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Xbox360GamePad.Button.A) ||
-                       InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Xbox360GamePad.Button.Y);
-            FireDown = InputManager.Xbox360GamePads[controllerIndex].RightTrigger.Position > 0.2f ||
-                       InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Xbox360GamePad.Button.X);
-            FirePressed = !fireDownLastFrame && FireDown; ;
+            JumpDown = InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Info.XboxJump) ||
+                       InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Info.XboxJumpAlt);
+            FireDown = InputManager.Xbox360GamePads[controllerIndex].RightTrigger.Position > Info.XboxAnalogMinValue ||
+                       InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Info.XboxFireAlt);
+            FirePressed = !fireDownLastFrame && FireDown;
             FireReleased = fireDownLastFrame && !FireDown;
-            LeftDown = InputManager.Xbox360GamePads[controllerIndex].LeftStick.Position.X < -0.2f ||
+            LeftDown = InputManager.Xbox360GamePads[controllerIndex].LeftStick.Position.X < -Info.XboxAnalogMinValue ||
                        InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Xbox360GamePad.Button.DPadLeft);
-            RightDown = InputManager.Xbox360GamePads[controllerIndex].LeftStick.Position.X > 0.2f ||
+            RightDown = InputManager.Xbox360GamePads[controllerIndex].LeftStick.Position.X > Info.XboxAnalogMinValue ||
                        InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Xbox360GamePad.Button.DPadRight);
             fireDownLastFrame = FireDown;
-            LookBackDown = InputManager.Xbox360GamePads[controllerIndex].LeftTrigger.Position > 0.2f ||
-                       InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Xbox360GamePad.Button.B);
+            LookBackDown = InputManager.Xbox360GamePads[controllerIndex].LeftTrigger.Position > Info.XboxAnalogMinValue ||
+                       InputManager.Xbox360GamePads[controllerIndex].ButtonDown(Info.XboxLookBackAlt);
         }
 
         public void SetVibration(float leftMotor, float rightMotor, double duration, bool overRule)

@@ -88,8 +88,8 @@ namespace K2K_PrinoRo.Others
             if (reset)
                 SetDoorsClosed();
 
-            slideDoorLeft.XVelocity = -700;
-            slideDoorRight.XVelocity = +700;
+            slideDoorLeft.XVelocity = -Info.MenusSlidingDoorsSpeed;
+            slideDoorRight.XVelocity = +Info.MenusSlidingDoorsSpeed;
             State = DoorStates.Opening;
 
             AudioManager.Instance.SoundBank.PlayCue("ElevatorDoorsOpen");
@@ -102,8 +102,8 @@ namespace K2K_PrinoRo.Others
             if (reset)
                 SetDoorsOpen();
 
-            slideDoorLeft.XVelocity = +700;
-            slideDoorRight.XVelocity = -700;
+            slideDoorLeft.XVelocity = +Info.MenusSlidingDoorsSpeed;
+            slideDoorRight.XVelocity = -Info.MenusSlidingDoorsSpeed;
             State = DoorStates.Closing;
 
             AudioManager.Instance.SoundBank.PlayCue("ElevatorDoorsClose");

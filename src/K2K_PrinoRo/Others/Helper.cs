@@ -108,13 +108,13 @@ namespace K2K_PrinoRo.Others
         /// </summary>
         public static float RandomNormalDistributed(float fMin, float fMax)
         {
-            float fTotalRange = (fMax - fMin) / 3;
-            return fMin + (float)FlatRedBallServices.Random.NextDouble() * fTotalRange +
-                          (float)FlatRedBallServices.Random.NextDouble() * fTotalRange +
-                          (float)FlatRedBallServices.Random.NextDouble() * fTotalRange;
+            float fThirdOfRange = (fMax - fMin) / 3;
+            return fMin + (float)FlatRedBallServices.Random.NextDouble() * fThirdOfRange +
+                          (float)FlatRedBallServices.Random.NextDouble() * fThirdOfRange +
+                          (float)FlatRedBallServices.Random.NextDouble() * fThirdOfRange;
         }
 
-        public static void AddKillToBAttleDataModel(Killerdata.Domain.Entities.BattleDataAggregate battleDataAggregate, IActor killedActor, IActor killerActor, IDamager damager, float timeSinceBattleStart)
+        public static void AddKillToBattleDataModel(Killerdata.Domain.Entities.BattleDataAggregate battleDataAggregate, IActor killedActor, IActor killerActor, IDamager damager, float timeSinceBattleStart)
         {
             int killed;
             string killedWeapon;

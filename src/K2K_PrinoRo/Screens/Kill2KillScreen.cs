@@ -8,7 +8,7 @@ namespace K2K_PrinoRo.Screens
         public delegate void DelPlayerJoined(Player player);
         public delegate void DelPlayerLeft(Player player);
         public event DelPlayerJoined PlayerJoinedEvent;
-        public event DelPlayerJoined PlayerLeftEvent;
+        public event DelPlayerLeft PlayerLeftEvent;
 
         protected abstract void PlayerJoined(Player player);
         protected abstract void PlayerLeft(Player player);

@@ -95,7 +95,7 @@ namespace K2K_PrinoRo.Screens
 
 		public ScrGame() : base("GameScreenContentManager", FlatRedBallServices.Game as Kill2KillGame)
 		{
-			switch (this.Kill2KillGame.LastChoosenGameMode)
+			switch (this.Kill2KillGame.LastChosenGameMode)
 			{
 				case GameModesEnum.DeathMatch:
 					GameMode = new DeathMatch(this);
@@ -120,9 +120,9 @@ namespace K2K_PrinoRo.Screens
 		    BattleDataAggregate = new BattleDataAggregate()
 		    {
                 InstallGuid =  Info.userSettings.InstallGUID,
-                GameMode = this.Kill2KillGame.LastChoosenGameMode.ToString(),
+                GameMode = this.Kill2KillGame.LastChosenGameMode.ToString(),
                 Finished = false,
-                Version = 0,
+                Version = Info.Version,
                 Kills = new List<Killerdata.Domain.Entities.Kill>()
             };
 		}
@@ -570,13 +570,13 @@ namespace K2K_PrinoRo.Screens
 			if (v == 0)
 				v = 0.1f;
 
-			float speedStepX = xSpeed / v * 1f;
-			float speedStepY = ySpeed / v * 1f;
+			float speedStepX = xSpeed / v * Info.MoveToWallStep;
+			float speedStepY = ySpeed / v * Info.MoveToWallStep;
 
 			if (speedStepX == 0 && speedStepY == 0)
 				return false;
 
-			int maxCycles = (int)Math.Ceiling(v / 1f);
+			int maxCycles = (int)Math.Ceiling(v / Info.MoveToWallStep);
 
 			int cycles = 0;
 			while (!CollisionWithSolid(c.CollisionShape))

@@ -55,11 +55,11 @@ namespace K2K_PrinoRo.Screens
             SpriteManager.Camera.Y = CameraY;
             if (elevatorTarget - SpriteManager.Camera.Y < 0)
             {
-                elevatorVelocity = -1000;
+                elevatorVelocity = -Info.MenusElevatorSpeed;
             }
             else if (elevatorTarget - SpriteManager.Camera.Y > 0)
             {
-                elevatorVelocity = 1000;
+                elevatorVelocity = Info.MenusElevatorSpeed;
             }
             playedBellSound = false;
         }
@@ -72,7 +72,7 @@ namespace K2K_PrinoRo.Screens
             float force = Stiffness * displacement - Damping * elevatorVelocity;
             float acceleration = force / Mass;
             elevatorVelocity += acceleration * TimeManager.SecondDifference;
-            elevatorVelocity = MathHelper.Clamp(elevatorVelocity, -1000, 1000);
+            elevatorVelocity = MathHelper.Clamp(elevatorVelocity, -Info.MenusElevatorSpeed, Info.MenusElevatorSpeed);
             SpriteManager.Camera.Y += elevatorVelocity * TimeManager.SecondDifference;
 
             // play bell sound when elevator stops

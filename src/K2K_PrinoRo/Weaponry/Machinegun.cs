@@ -104,7 +104,7 @@ namespace K2K_PrinoRo.Weaponry
             // Create a bullet at weapons' position firing to the aiming direction
             new Bullet(
                 this.WeaponManager.Carrier.Entity.ScrGame,
-                (IActor)this.WeaponManager.Carrier,
+                this.WeaponManager.Carrier,
                 this.X + bulletOriginOffset.X,
                 this.Y + bulletOriginOffset.Y,
                 this.WeaponManager.AimDirection + aimError,

@@ -66,7 +66,7 @@ namespace K2K_PrinoRo.Weaponry
             var launchStep = new Vector2(ReachDistance, 0);
             launchStep = launchStep.RotateVector2(WeaponManager.AimDirection);
 
-            var ph = new MeleeHit(WeaponManager.Carrier.Entity.ScrGame, 
+            new MeleeHit(WeaponManager.Carrier.Entity.ScrGame, 
                 WeaponManager.Carrier, 
                 X + launchStep.X, 
                 Y + launchStep.Y, 

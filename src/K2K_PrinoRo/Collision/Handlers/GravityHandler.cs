@@ -7,7 +7,7 @@ namespace K2K_PrinoRo.Collision.Handlers
     /// <summary>Handling gravity affection for objects.</summary>
     internal class GravityHandler : IGravityHandler
     {
-        /// <summary>Factor for aplyying gravity differently for different mass objects.</summary>
+        /// <summary>Factor for applying gravity differently for different mass objects.</summary>
         private readonly float massFactor;
 
         /// <summary>Object that gravity handles.</summary>
@@ -19,7 +19,7 @@ namespace K2K_PrinoRo.Collision.Handlers
         /// <summary>Initializes a new instance of the <see cref="GravityHandler" /> class.
         /// </summary>
         /// <param name="entity"> Object that will be handled.</param>
-        /// <param name="massFactor"> Factor for aplyying gravity differently for different mass objects.</param>
+        /// <param name="massFactor"> Factor for applying gravity differently for different mass objects.</param>
         public GravityHandler(Entity entity, float massFactor)
         {
             this.entity = entity;
@@ -50,7 +50,7 @@ namespace K2K_PrinoRo.Collision.Handlers
         }
 
         /// <summary>Apply gravity to entity.</summary>
-        /// <param name="inAir"> Value representing weather entity is in air or not.</param>
+        /// <param name="inAir"> Value representing whether entity is in air or not.</param>
         public void ApplyGravity(bool inAir)
         {
             this.entity.YAcceleration = inAir ? this.massFactor * Info.Gravity : 0;

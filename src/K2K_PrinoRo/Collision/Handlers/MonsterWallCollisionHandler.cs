@@ -21,8 +21,6 @@ namespace K2K_PrinoRo.Collision.Handlers
             {
                 if (other is Entity)
                 {
-                    Entity entityOther = (Entity)other;
-
                     float oldX = entity.X, oldY = entity.Y;
 
                     if (entity.ScrGame.MoveFree(collidable))

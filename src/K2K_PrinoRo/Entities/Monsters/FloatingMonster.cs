@@ -18,8 +18,8 @@ namespace K2K_PrinoRo.Entities.Monsters
 {
     public class FloatingMonster : Entity, ICollidable, IArmedActor
     {
-        private const int DistanceToTargetToReach = 1000;
-        private const int DistanceToKeepFromPlayers = 70000;
+        private const int DistanceSquaredToTargetToReach = 1000;
+        private const int DistanceSquaredToKeepFromPlayers = 70000;
         private const float Radius = 15;
         private const int KillerCoinsCount = 5;
         private const float DamageFactor = 1.5f;
@@ -29,7 +29,7 @@ namespace K2K_PrinoRo.Entities.Monsters
         private const float FireIntervalRange = .75f;
         private const float FireIntervalMin = .5f;
         private const float AutomaticFireShotsMin = 3;
-        private const float AutomaticFireShotsnRange = 10;
+        private const float AutomaticFireShotsRange = 10;
         private const float ChangeVelocityDuration = .5f;
         private IMonsterController monsterController;
         private Sprite sprite;
@@ -43,7 +43,7 @@ namespace K2K_PrinoRo.Entities.Monsters
         private float timeUntilChangeDirection;
         private float timeUntilSearchForTarget;
         private float timeUntilFire;
-        private float automaticfireShotsLeft;
+        private float automaticFireShotsLeft;
         private Vector3? moveToTarget;
         private Vector3? startVelocity;
         private Vector3? targetVelocity;
@@ -109,7 +109,7 @@ namespace K2K_PrinoRo.Entities.Monsters
 
             collisionLine = new CollisionShapeLine();
             characterExplosionHandler = new CharacterExplosionHandler(this);
-            weaponManager = new WeaponManager(this, WeaponManager.PickRandomWeapon(new[] { default(Weapons) }));
+            weaponManager = new WeaponManager(this, WeaponManager.PickRandomWeapon(new[] { Weapons.RROD }));
             weaponManager.UpdatedTarget += WeaponManagerUpdatedTarget;
             monsterHUD = new MonsterHUD(this);
             Health = 100;
@@ -146,7 +146,7 @@ namespace K2K_PrinoRo.Entities.Monsters
 
                 if (moveToTarget.HasValue)
                 {
-                    if ((moveToTarget.Value - Position).LengthSquared() < DistanceToTargetToReach)
+                    if ((moveToTarget.Value - Position).LengthSquared() < DistanceSquaredToTargetToReach)
                     {
                         moveToTarget = FindMoveToTarget(moveToTarget);
                         timeUntilSearchForTarget = SearchNewTargetInterval;
@@ -227,19 +227,19 @@ namespace K2K_PrinoRo.Entities.Monsters
 
                     timeUntilFire -= TimeManager.SecondDifference;
 
-                    if (timeUntilFire < 0 || (weaponManager.Weapon.Automatic && automaticfireShotsLeft > 0))
+                    if (timeUntilFire < 0 || (weaponManager.Weapon.Automatic && automaticFireShotsLeft > 0))
                     {
                         weaponManager.Fire();
                         weaponManager.AddAmmo(true);
                         if (weaponManager.Weapon.Automatic)
                         {
-                            if (automaticfireShotsLeft <= 0)
+                            if (automaticFireShotsLeft <= 0)
                             {
-                                automaticfireShotsLeft = AutomaticFireShotsMin +
-                                    (float)FlatRedBallServices.Random.NextDouble() * AutomaticFireShotsnRange;
+                                automaticFireShotsLeft = AutomaticFireShotsMin +
+                                    (float)FlatRedBallServices.Random.NextDouble() * AutomaticFireShotsRange;
                             }
 
-                            automaticfireShotsLeft--;
+                            automaticFireShotsLeft--;
                         }
 
                         timeUntilFire = -1;
@@ -276,7 +276,7 @@ namespace K2K_PrinoRo.Entities.Monsters
                 IDamager damager = other as IDamager;
                 if (damager.AffectsActor(this))
                 {
-                    if (ScrGame.GameMode.DoesDamagerAffectActor(damager as IDamager, this))
+                    if (ScrGame.GameMode.DoesDamagerAffectActor(damager, this))
                     {
                         damager.HitActor(this);
                         TakeDamage(damager, damager.Owner);
@@ -336,7 +336,7 @@ namespace K2K_PrinoRo.Entities.Monsters
                     new World.PickupKillerCoin(ScrGame, X, Y, shooter as PlayerCharacter);
                 DestroyMe = true;
                 monsterController.MonsterGotKilled(this, shooter);
-                Helper.AddKillToBAttleDataModel(
+                Helper.AddKillToBattleDataModel(
                     ScrGame.BattleDataAggregate, this, shooter, damager, ScrGame.TimePlaying);
             }
         }
@@ -364,7 +364,7 @@ namespace K2K_PrinoRo.Entities.Monsters
             {
                 if (!DoWallsIntersectWithTarget(character.Position))
                 {
-                    if ((Position - character.Position).LengthSquared() < DistanceToKeepFromPlayers)
+                    if ((Position - character.Position).LengthSquared() < DistanceSquaredToKeepFromPlayers)
                     {
                         return null;
                     }

@@ -145,9 +145,9 @@ namespace K2K_PrinoRo.Entities.Projectiles
             base.Update();
 
             // destroy out of map
-            int tx = 656;
-            int ty = 368;
-            if (Position.X > tx || Position.X < -tx || Position.Y > ty || Position.Y < -ty)
+            int maxX = 656;
+            int maxY = 368;
+            if (Position.X > maxX || Position.X < -maxX || Position.Y > maxY || Position.Y < -maxY)
                 DestroyMe = true;
 
             // destroy after reached maximum reach and emit sparks

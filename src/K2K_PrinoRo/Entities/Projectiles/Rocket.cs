@@ -13,9 +13,9 @@ namespace K2K_PrinoRo.Entities.Projectiles
 {
     class Rocket : Entity, ICollidable, IDamager
     {
-        private const float StartSpeed = (300);
-        private const float AccelerationFactor = (1000);
-        private const float AccelerationStartFactor = (5);
+        private const float StartSpeed = 300;
+        private const float AccelerationFactor = 1000;
+        private const float AccelerationStartFactor = 5;
         private const float HomingInterval = 0.1f;
         private const float HomingStrength = 0.8f;
 
@@ -172,9 +172,9 @@ namespace K2K_PrinoRo.Entities.Projectiles
             RotationZ = (float)Math.Atan2(Velocity.Y, Velocity.X);
 
             int maxX = 656;
-            int midY = 368;
+            int maxY = 368;
 
-            if(Position.X > maxX || Position.X < -maxX || Position.Y > midY || Position.Y < -midY)
+            if(Position.X > maxX || Position.X < -maxX || Position.Y > maxY || Position.Y < -maxY)
             {
                 DestroyMe = true;
             }
@@ -191,7 +191,7 @@ namespace K2K_PrinoRo.Entities.Projectiles
             }
         }
 
-        public bool AffectsActor(IActor acotr)
+        public bool AffectsActor(IActor actor)
         {
             return !DestroyMe;
         }

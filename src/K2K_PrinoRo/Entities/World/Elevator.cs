@@ -30,7 +30,7 @@ namespace K2K_PrinoRo.Entities.World
             private set;
         }
 
-        public float GetShortestDistanceSquaredToPlayer
+        public float ShortestDistanceSquaredToPlayer
         {
             get
             {

@@ -28,7 +28,7 @@ namespace K2K_PrinoRo.Entities.World
         private CollisionShapeRectangle boundingBox;
         private IWallCollisionHandler wallCollisionHandler;
         private IGravityHandler gravityHandler;
-        private float timeUntilAppaer;
+        private float timeUntilAppear;
         private bool touchedGround;
 
         #endregion
@@ -75,7 +75,7 @@ namespace K2K_PrinoRo.Entities.World
             this.Repeat = repeat;
             this.IsPickable = false;
             this.touchedGround = false;
-            this.timeUntilAppaer = Repeat ? FlatRedBallServices.Random.Next(7) : 0;
+            this.timeUntilAppear = Repeat ? FlatRedBallServices.Random.Next(7) : 0;
         }
 
         public override void Destroy(bool forced)
@@ -92,8 +92,8 @@ namespace K2K_PrinoRo.Entities.World
 
             if (!IsPickable)
             {
-                this.timeUntilAppaer -= TimeManager.SecondDifference;
-                if (this.timeUntilAppaer < 0)
+                this.timeUntilAppear -= TimeManager.SecondDifference;
+                if (this.timeUntilAppear < 0)
                 {
                     this.Position = this.startPosition;
                     YVelocity = 500;
@@ -122,7 +122,7 @@ namespace K2K_PrinoRo.Entities.World
         {
             this.sprite.Visible = false;
             this.IsPickable = false;
-            this.timeUntilAppaer = RespawnTime;
+            this.timeUntilAppear = RespawnTime;
 
             if (!Repeat)
                 this.DestroyMe = true;

@@ -91,7 +91,7 @@ namespace K2K_PrinoRo.Entities.World
 
             //Physics components
             boundingSphere = new CollisionShapeCircle();
-            ShapeManager.AddCircle((Circle)boundingSphere);
+            ShapeManager.AddCircle(boundingSphere);
             boundingSphere.Radius = sprite.ScaleX;
             boundingSphere.AttachTo(this);
             boundingSphere.Color = IsSolid ? Info.CollisionSolidColor : Info.CollisionNonSolidColor;
