@@ -29,7 +29,7 @@ namespace K2K_PrinoRo.Tests
             {
                 api.Post(new BattleDataAggregate
                 {
-                    GameMode = GameModesEnum.SurvivalMonsters.ToString(),
+                    GameMode = GameModesEnum.MonsterKill.ToString(),
                     Finished = true,
                     Duration = 60000,
                     Highscore = new Highscore { Name = "Remote", Score = 4321 }
@@ -45,7 +45,7 @@ namespace K2K_PrinoRo.Tests
                         Thread.Sleep(20);
                         driver.Frames(1);
                     }
-                    HighscoreAggregate.HighscoreList online = driver.Game.GetHighscores(GameModesEnum.SurvivalMonsters).HighscoreLists
+                    HighscoreAggregate.HighscoreList online = driver.Game.GetHighscores(GameModesEnum.MonsterKill).HighscoreLists
                         .FirstOrDefault(l => l.HighscoreListType == HighscoreListTypes.Online);
                     Assert.NotNull(online);
                     Assert.Contains(online.Highscores, h => h.Name == "Remote" && h.Score == 4321);
@@ -124,7 +124,7 @@ namespace K2K_PrinoRo.Tests
                 Thread.Sleep(1000);
                 driver.Frames(30);
 
-                HighscoreAggregate highscores = driver.Game.GetHighscores(GameModesEnum.SurvivalMonsters);
+                HighscoreAggregate highscores = driver.Game.GetHighscores(GameModesEnum.MonsterKill);
                 HighscoreAggregate.HighscoreList local = Assert.Single(highscores.HighscoreLists);
                 Assert.Equal(HighscoreListTypes.Local, local.HighscoreListType);
                 Assert.Equal("Local", Assert.Single(local.Highscores).Name);
@@ -202,7 +202,7 @@ namespace K2K_PrinoRo.Tests
 
             public List<Highscore> Highscores()
             {
-                var request = (HttpWebRequest)WebRequest.Create(ApiAddress + "api/highscores/" + GameModesEnum.SurvivalMonsters);
+                var request = (HttpWebRequest)WebRequest.Create(ApiAddress + "api/highscores/" + GameModesEnum.MonsterKill);
                 request.Timeout = 2000;
                 using (WebResponse response = request.GetResponse())
                 using (Stream stream = response.GetResponseStream())

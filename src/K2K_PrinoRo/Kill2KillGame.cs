@@ -59,7 +59,7 @@ namespace K2K_PrinoRo
             IsMouseVisible = false;
             ((Form)FlatRedBall.FlatRedBallServices.Owner).FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 
-            GetHighscores(GameModesEnum.SurvivalMonsters);
+            GetHighscores(GameModesEnum.MonsterKill);
 
             ScreenManager.Start(typeof(ScrLoad).FullName);
 
@@ -231,7 +231,7 @@ namespace K2K_PrinoRo
                 // retrieve locals
                 switch (gameMode)
                 {
-                    case GameModesEnum.SurvivalMonsters:
+                    case GameModesEnum.MonsterKill:
                         {
                             this.cachedHighscores.UpdateList(new HighscoreAggregate.HighscoreList()
                             {
@@ -260,7 +260,7 @@ namespace K2K_PrinoRo
                 bool makeNewList = false;
                 switch (gameMode)
                 {
-                    case GameModesEnum.SurvivalMonsters:
+                    case GameModesEnum.MonsterKill:
                         makeNewList = entry.Score > 0;
                         break;
                 }
@@ -289,7 +289,7 @@ namespace K2K_PrinoRo
                         {
                             switch (gameMode)
                             {
-                                case GameModesEnum.SurvivalMonsters:
+                                case GameModesEnum.MonsterKill:
                                     Info.userSettings.MonsterKillHighscores = list.Highscores;
                                     break;
                             }

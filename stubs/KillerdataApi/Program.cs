@@ -76,7 +76,7 @@ namespace KillerdataApi
                 HighscoreAggregate.HighscoreList list = new HighscoreAggregate.HighscoreList();
                 list.HighscoreListType = HighscoreListTypes.Online;
                 list.Highscores = battles
-                    .Where(b => b.Finished && b.Highscore != null && b.Highscore.Score > 0 && SameGameMode(b.GameMode, gameModeName))
+                    .Where(b => b.Finished && b.Highscore != null && b.Highscore.Score > 0 && string.Equals(b.GameMode, gameModeName, StringComparison.OrdinalIgnoreCase))
                     .Select(b => b.Highscore)
                     .OrderByDescending(h => h.Score)
                     .Take(HighscoreListLength)
@@ -98,18 +98,6 @@ namespace KillerdataApi
             {
                 context.Response.StatusCode = 404;
             }
-        }
-
-        // A mode goes by several names (MonsterKill = HeroesAgainstInvaders = SurvivalMonsters): compare the modes.
-        private static bool SameGameMode(string name1, string name2)
-        {
-            GameModesEnum mode1, mode2;
-            if (Enum.TryParse(name1, true, out mode1) && Enum.TryParse(name2, true, out mode2))
-            {
-                return mode1 == mode2;
-            }
-
-            return string.Equals(name1, name2, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -222,7 +222,7 @@ namespace K2K_PrinoRo.Gui
         /// <param name="item">Selected menu item.</param>
         private void StartClicked(GuiMenuItem item)
         {
-            if (this.scrMenus.Kill2KillGame.LastChosenGameMode == Constants.GameModesEnum.TeamDeathMatch)
+            if (this.scrMenus.Kill2KillGame.LastChosenGameMode == Constants.GameModesEnum.MonsterKill)
             {
                 // Offer changing of a team name
                 if (this.scrMenus.Kill2KillGame.Players.Count(p => p != null) >= 2)
@@ -234,7 +234,7 @@ namespace K2K_PrinoRo.Gui
 
             var player = this.scrMenus.Kill2KillGame.Players.FirstOrDefault(p => p != null);
 
-            if (this.scrMenus.Kill2KillGame.LastChosenGameMode == Constants.GameModesEnum.TeamDeathMatch)
+            if (this.scrMenus.Kill2KillGame.LastChosenGameMode == Constants.GameModesEnum.MonsterKill)
             {
                 if (this.scrMenus.Kill2KillGame.Players.Count(p => p != null) == 1
                     && Info.DefaultNames.Contains(player.GetName()))

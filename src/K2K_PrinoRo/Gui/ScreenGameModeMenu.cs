@@ -13,8 +13,8 @@ namespace K2K_PrinoRo.Gui
         {
             this.scrMenus = scrMenus;
 
-            AddMenuItem(0, "Monster kill", "players vs. computer", (item) => GameModeClicked(item, GameModesEnum.HeroesAgainstInvaders));
-            AddMenuItem(1, "Deathmatch", "player vs. players", (item) => GameModeClicked(item, GameModesEnum.Deathmatch));
+            AddMenuItem(0, "Monster kill", "players vs. computer", (item) => GameModeClicked(item, GameModesEnum.MonsterKill));
+            AddMenuItem(1, "Deathmatch", "player vs. players", (item) => GameModeClicked(item, GameModesEnum.DeathMatch));
 
             AddMenuItem(7, "Back", "", BackClicked);
         }
