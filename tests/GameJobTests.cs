@@ -20,7 +20,7 @@ using Xunit;
 
 namespace K2K_PrinoRo.Tests
 {
-    /// <summary>Jobs 5 to 8: rounds started through the menus with key presses, as a user starts them.</summary>
+    /// <summary>Monster kill, deathmatch, weapons and pause: rounds started through the menus with key presses, as a user starts them.</summary>
     public class GameJobTests
     {
         [Fact]

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace K2K_PrinoRo.Tests
 {
-    /// <summary>The rules the game's jobs rest on: aiming, weapons and ammo, highscores, landing, damage.</summary>
+    /// <summary>The rules the game rests on: aiming, weapons and ammo, highscores, landing, damage.</summary>
     public class GameRuleTests
     {
         [Theory]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace K2K_PrinoRo.Tests
 {
-    /// <summary>Jobs 2, 3, 4 and 10: the menus, driven by keys from the real start.</summary>
+    /// <summary>The menus, input settings, players and settings, driven by keys from the real start.</summary>
     public class MenuJobTests
     {
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace K2K_PrinoRo.Tests
 {
-    /// <summary>The rules the menu jobs rest on: menu movement, settings load, screen fit, time format.</summary>
+    /// <summary>The rules the menus rest on: menu movement, settings load, screen fit, time format.</summary>
     public class MenuRuleTests
     {
         /// <summary>A menu with a row of items, '1' enabled and '0' disabled.</summary>

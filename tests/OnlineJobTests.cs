@@ -17,7 +17,7 @@ using Xunit;
 
 namespace K2K_PrinoRo.Tests
 {
-    /// <summary>Job 9: highscore lists from the Killerdata API, battle data posted when the game screen closes.</summary>
+    /// <summary>Online: highscore lists from the Killerdata API, battle data posted when the game screen closes.</summary>
     public class OnlineJobTests
     {
         private const string ApiAddress = "http://localhost:5081/";

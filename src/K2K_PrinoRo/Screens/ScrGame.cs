@@ -21,7 +21,6 @@ using FlatRedBall;
 using FlatRedBall.Graphics;
 using FlatRedBall.Input;
 using FlatRedBall.Math;
-using X = FlatRedBall.Math.MathFunctions;
 
 namespace K2K_PrinoRo.Screens
 {
