@@ -96,7 +96,7 @@ namespace K2K_PrinoRo.Lighting
 
         public virtual void Destroy()
         {
-            SpriteManager.RemovePositionedObject(this);
+            SpriteManager.RemoveSprite(this);
 
             if (BackgroundSprite != null)
                 SpriteManager.RemoveSprite(BackgroundSprite);
