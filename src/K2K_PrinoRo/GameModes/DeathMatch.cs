@@ -29,7 +29,7 @@ namespace K2K_PrinoRo.GameModes
 
         private ScrGame scrGame;
         private bool endGame;
-        private Elevator lastElevatorOfPlayerSpawn;
+        private Dictionary<IActor, Elevator> lastElevatorOfPlayerSpawn = new Dictionary<IActor, Elevator>();
 
         #endregion
 
@@ -142,9 +142,9 @@ namespace K2K_PrinoRo.GameModes
                     do
                     {
                         elevator = scrGame.LevelBuilder.GetElevatorToSpawn();
-                    } while (lastElevatorOfPlayerSpawn != null && elevator == lastElevatorOfPlayerSpawn);
+                    } while (lastElevatorOfPlayerSpawn.ContainsKey(actor) && elevator == lastElevatorOfPlayerSpawn[actor]);
 
-                    lastElevatorOfPlayerSpawn = elevator;
+                    lastElevatorOfPlayerSpawn[actor] = elevator;
 
                     return elevator;
                 }
