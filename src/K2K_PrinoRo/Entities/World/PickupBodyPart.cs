@@ -145,7 +145,8 @@ namespace K2K_PrinoRo.Entities.World
 
         void StopExplosion()
         {
-            this.RelativeVelocity = Vector3.Zero;
+            this.Velocity = this.Acceleration = Vector3.Zero;
+            this.RotationZVelocity = 0;
             this.sprite.Visible = false;
             isExploding = false;
         }
