@@ -88,7 +88,7 @@ namespace K2K_PrinoRo.Gui
                 background = SpriteManager.AddSprite(ContentCentre.texSinglePixel);
 
                 background.PixelSize = 0.5f;
-                background.ColorOperation = ColorOperation.Texture;
+                background.ColorOperation = ColorOperation.ColorTextureAlpha;
                 background.Red = backgroundColor.R / 255f;
                 background.Green = backgroundColor.G / 255f;
                 background.Blue = backgroundColor.B / 255f;

@@ -28,7 +28,7 @@ namespace K2K_PrinoRo.Entities.Scoreboard
             background.PixelSize = 0.5f;
             background.ScaleX = 80;
             background.ScaleY = 64;
-            background.ColorOperation = ColorOperation.Texture;
+            background.ColorOperation = ColorOperation.ColorTextureAlpha;
             background.Red = (color.R / 255f) * 0.7f;
             background.Green = (color.G / 255f) * 0.7f;
             background.Blue = (color.B / 255f) * 0.7f;
