@@ -222,7 +222,7 @@ namespace K2K_PrinoRo
             // Retrieve highscores
             if (this.cachedHighscores == null || this.cachedHighscoresGameMode != gameMode || (DateTime.Now - this.highscoresTimeRetrieved).TotalSeconds > 30)
             {
-                if (this.cachedHighscores == null)
+                if (this.cachedHighscores == null || this.cachedHighscoresGameMode != gameMode)
                 {
                     this.cachedHighscores = new HighscoreAggregate();
                     this.cachedHighscoresGameMode = gameMode;
