@@ -149,7 +149,24 @@ namespace K2K_PrinoRo.Tests
                         float diedAt = game.TimePlaying;
                         driver.Until(() => victim.Alive, 200);
                         Assert.InRange(game.TimePlaying - diedAt, 1.95f, 2.1f);
+
+                        // The body parts fly off, then lie still where they are hidden
+                        var parts = game.Entities.Where(e => e.GetType().Name == "PickupBodyPart").ToList();
+                        driver.Until(() => parts.All(p => !((ICollidable)p).IsCollisionEnabled), 400);
+                        var hiddenAt = parts.Select(p => p.Position).ToList();
+                        driver.Frames(10);
+                        Assert.Equal(hiddenAt, parts.Select(p => p.Position));
                     }
+                }
+
+                // Each player respawns away from his own last elevator, whoever spawned in between
+                Elevator killersLast = null;
+                for (int i = 0; i < 30; i++)
+                {
+                    Elevator elevator = game.GameMode.GetElevatorForActor(killer, false);
+                    Assert.NotSame(killersLast, elevator);
+                    killersLast = elevator;
+                    game.GameMode.GetElevatorForActor(victim, false);
                 }
 
                 driver.Until(() => game.State == ScrGame.GameStates.GameOver, 120);
@@ -167,6 +184,8 @@ namespace K2K_PrinoRo.Tests
         {
             using (var driver = new GameDriver())
             {
+                var sprites = (List<Sprite>)typeof(SpriteManager).GetProperty("Sprites", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                var earlierLights = sprites.OfType<Lighting.Light>().ToList();   // the sprite list is static: earlier tests' rounds leave theirs
                 ScrGame game = StartRunningRound(driver, true, Keys.RightShift);
                 PlayerCharacter player = driver.Game.Players[0].PlayerCharacter;
                 player.Position = new Vector3(-512, -320, player.Z);   // bottom left, the long way to the right
@@ -199,6 +218,10 @@ namespace K2K_PrinoRo.Tests
                 Assert.True(warned20, "no low ammo warning");
                 Assert.Contains("rrod", ShownTexts());
                 Assert.False(ammoBar.Visible);   // the RROD has no ammo
+
+                // The lights of each shot and of the emptied weapon leave the sprite manager with the light engine
+                var lit = (List<Lighting.Light>)typeof(Lighting.LightEngine).GetField("lights", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.LightEngine);
+                driver.Until(() => sprites.OfType<Lighting.Light>().Except(earlierLights).All(lit.Contains));
             }
         }
 
